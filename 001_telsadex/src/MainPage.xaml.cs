@@ -4,12 +4,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 
-using telsadex.connexion;
 using telsadex.modele;
 using telsadex.outils;
 
 using telsadex.concepteur;
-using telsadex.sample.Services;
 
 namespace telsadex
 {

@@ -7,7 +7,6 @@ using telsadex.outils;
 
 namespace telsadex
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PageConnexionEnregistrement : ContentPage
 	{
 		/// <summary>

@@ -198,7 +198,7 @@ namespace telsadex
                                 {
                                     // si le compte supprimé n'était pas le compte actif, se reconnecter sur le compte actif
                                     int? userid_i = null;
-                                    string userid_salonid_i_st = null;
+                                    object userid_salonid_i_st = null;
                                     string userid_token_st = null;
                                     // The active account is kept only when both its user id and
                                     // its salon id differ from the deleted one. In every other

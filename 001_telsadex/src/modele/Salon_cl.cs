@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using static telsadex.Json.Reponse_salons_salon_cl;
+using static telsadex.modele.Reponse_salons_salon_cl;
 
 namespace telsadex.modele
 {

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace telsadex.composants
+{
+    /// <summary>
+    /// Barre de recherche des salons de la PageSalonsListe.
+    /// </summary>
+    public class MySearchBar : SearchBar
+    {
+    }
+}
