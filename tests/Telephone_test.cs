@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Android.App;
+using telsadex.modele;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace telsadex.Tests
+{
+    /// <summary>
+    /// Le téléphone d'un test : l'application démarrée par MainActivity sur la console du stand-in,
+    /// dont le test tient l'entrée et la sortie. Chaque instance repart comme un nouveau processus.
+    /// </summary>
+    sealed class Telephone_test : TextReader
+    {
+        readonly BlockingCollection<string> _lignes_bc = new BlockingCollection<string>();
+        readonly SemaphoreSlim _lecture = new SemaphoreSlim(0);
+        readonly StringWriter _sortie = new StringWriter();
+        readonly Thread _fil;
+        static bool _deja_demarre_bo;
+
+        /// <summary>Ce que le téléphone a écrit depuis la dernière commande.</summary>
+        public string Ecran { get; private set; }
+
+        public Telephone_test()
+        {
+            // un nouveau processus repartirait de données vides (le premier démarrage les crée)
+            if (_deja_demarre_bo) Donnees_cl.Current = new Donnees_cl();
+            _deja_demarre_bo = true;
+            Console.SetIn(this);
+            Console.SetOut(_sortie);
+            _fil = new Thread(() => { Telephone_cl.Demarrer(typeof(telsadex.Droid.MainActivity).Assembly); _lecture.Release(); });
+            _fil.Start();
+            Attendre();
+        }
+
+        public override string ReadLine()
+        {
+            _lecture.Release();
+            return _lignes_bc.TryTake(out string ligne_st, Timeout.Infinite) ? ligne_st : null;
+        }
+
+        public string Taper(string commande_st)
+        {
+            _sortie.GetStringBuilder().Clear();
+            _lignes_bc.Add(commande_st);
+            Attendre();
+            return Ecran;
+        }
+
+        /// <summary>Touche l'élément dont le texte suit le numéro à l'écran.</summary>
+        public string Toucher(string texte_st) => Taper(Numero(texte_st));
+
+        /// <summary>Tape la valeur dans la saisie (ou la liste déroulante) dont le texte est donné.</summary>
+        public string Saisir(string texte_st, string valeur_st) => Taper(Numero(texte_st) + " " + valeur_st);
+
+        /// <summary>Ouvre une page sur le fil de l'interface, comme une navigation de l'application.</summary>
+        public string Ouvrir(Func<Page> page)
+        {
+            Device.BeginInvokeOnMainThread(() => Application.Current.MainPage.Navigation.PushAsync(page(), false));
+            return Taper("");
+        }
+
+        string Numero(string texte_st)
+        {
+            MatchCollection trouves = Regex.Matches(Ecran, @"\[(\d+)\] [(\[]?" + Regex.Escape(texte_st));
+            Assert.True(trouves.Count > 0, "« " + texte_st + " » n'est pas à l'écran :\n" + Ecran);
+            return trouves[trouves.Count - 1].Groups[1].Value;
+        }
+
+        void Attendre()
+        {
+            Assert.True(_lecture.Wait(TimeSpan.FromSeconds(60)), "le téléphone ne répond plus :\n" + _sortie);
+            Ecran = _sortie.ToString();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            _lignes_bc.CompleteAdding();
+            _fil.Join(TimeSpan.FromSeconds(10));
+            Console.SetIn(new StreamReader(Console.OpenStandardInput()));
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        }
+    }
+}
