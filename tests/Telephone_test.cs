@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
+using ApiSalons;
 using telsadex.modele;
 using Xamarin.Forms;
 using Xunit;
@@ -14,7 +18,8 @@ namespace telsadex.Tests
 {
     /// <summary>
     /// Le téléphone d'un test : l'application démarrée par MainActivity sur la console du stand-in,
-    /// dont le test tient l'entrée et la sortie. Chaque instance repart comme un nouveau processus.
+    /// dont le test tient l'entrée et la sortie, face à l'API des salons (stand-in) partie de
+    /// donnees.json. Chaque instance repart comme un nouveau processus, avec son coffre sécurisé.
     /// </summary>
     sealed class Telephone_test : TextReader
     {
@@ -22,13 +27,36 @@ namespace telsadex.Tests
         readonly SemaphoreSlim _lecture = new SemaphoreSlim(0);
         readonly StringWriter _sortie = new StringWriter();
         readonly Thread _fil;
+        readonly Serveur_api_cl _serveur;
         static bool _deja_demarre_bo;
+        static readonly int _port_i = Port_libre();
+
+        static Telephone_test()
+        {
+            Environment.SetEnvironmentVariable("TELSADEX_URL_API", "http://127.0.0.1:" + _port_i);
+            Environment.SetEnvironmentVariable("TELSADEX_URL_VERSION", "http://127.0.0.1:" + _port_i);
+        }
+
+        /// <summary>Fichier du coffre sécurisé (identifiants gardés pour la connexion automatique).</summary>
+        public string Coffre_st { get; }
 
         /// <summary>Ce que le téléphone a écrit depuis la dernière commande.</summary>
         public string Ecran { get; private set; }
 
-        public Telephone_test()
+        /// <param name="donnees">changements des données de l'API pour ce test</param>
+        /// <param name="coffre_st">coffre d'un démarrage précédent, sinon un coffre vide</param>
+        public Telephone_test(Action<JsonObject> donnees = null, string coffre_st = null)
         {
+            JsonObject donnees_obj = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "donnees.json"))).AsObject();
+            donnees?.Invoke(donnees_obj);
+            string fichier_st = Path.GetTempFileName();
+            File.WriteAllText(fichier_st, donnees_obj.ToJsonString());
+            _serveur = new Serveur_api_cl(fichier_st);
+            _serveur.Demarrer(_port_i);
+
+            Coffre_st = coffre_st ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            Environment.SetEnvironmentVariable("TELSADEX_SECURESTORAGE", Coffre_st);
+
             // un nouveau processus repartirait de données vides (le premier démarrage les crée)
             if (_deja_demarre_bo) Donnees_cl.Current = new Donnees_cl();
             _deja_demarre_bo = true;
@@ -79,10 +107,20 @@ namespace telsadex.Tests
             Ecran = _sortie.ToString();
         }
 
+        static int Port_libre()
+        {
+            TcpListener ecoute = new TcpListener(IPAddress.Loopback, 0);
+            ecoute.Start();
+            int port_i = ((IPEndPoint)ecoute.LocalEndpoint).Port;
+            ecoute.Stop();
+            return port_i;
+        }
+
         protected override void Dispose(bool disposing)
         {
             _lignes_bc.CompleteAdding();
             _fil.Join(TimeSpan.FromSeconds(10));
+            _serveur.Arreter();
             Console.SetIn(new StreamReader(Console.OpenStandardInput()));
             Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
         }

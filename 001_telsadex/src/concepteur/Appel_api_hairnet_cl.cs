@@ -26,7 +26,7 @@ namespace telsadex.concepteur
                 // Routes used before sign-in (login, user creation, salons, password reset,
                 // version) send this fixed token instead of a user token.
                 Requete_api_cl Requetelogin_o = new Requete_api_cl("login", "API_TOKEN_PLACEHOLDER");
-                reponse_logoin_o = await Requetelogin_o.Requeter_post_login_async("https://api.salonbooking.example", "/api/rdv/login", login_param_body_o);
+                reponse_logoin_o = await Requetelogin_o.Requeter_post_login_async(Api_hairnet_cl.url_base_co, "/api/rdv/login", login_param_body_o);
             }
             catch (Exception ex)
             {
@@ -54,7 +54,7 @@ namespace telsadex.concepteur
 
                 // Appel user
                 Requete_api_cl Requeteuser_o = new Requete_api_cl("user", "API_TOKEN_PLACEHOLDER");
-                return await Requeteuser_o.Requeter_post_user_async("https://api.salonbooking.example", "/api/rdv/user", param_body_o);
+                return await Requeteuser_o.Requeter_post_user_async(Api_hairnet_cl.url_base_co, "/api/rdv/user", param_body_o);
 
             }
             catch (Exception ex)
@@ -71,7 +71,7 @@ namespace telsadex.concepteur
             {
                 // Appel salons
                 Requete_api_cl Requetesalons_o = new Requete_api_cl("salons", "API_TOKEN_PLACEHOLDER");
-                return await Requetesalons_o.Requeter_get_salons_async("https://api.salonbooking.example", "/api/rdv/salons");
+                return await Requetesalons_o.Requeter_get_salons_async(Api_hairnet_cl.url_base_co, "/api/rdv/salons");
             }
             catch (Exception ex)
             {
@@ -93,7 +93,7 @@ namespace telsadex.concepteur
                 {
                     // Appel userid
                     Requete_api_cl Requetesalons_o = new Requete_api_cl("userid", Tokenselect_st, Useridselect_i);
-                    reponse_userid_o = await Requetesalons_o.Requeter_get_userid_async("https://api.salonbooking.example", "/api/rdv/user/{user_id}");
+                    reponse_userid_o = await Requetesalons_o.Requeter_get_userid_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}");
                 }
                 else
                 {
@@ -121,7 +121,7 @@ namespace telsadex.concepteur
             {
                 // Appel remises
                 Requete_api_cl Requeteremises_o = new Requete_api_cl("remises", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i);
-                return await Requeteremises_o.Requeter_get_remises_async("https://api.salonbooking.example", "/api/rdv/user/{user_id}/remises");
+                return await Requeteremises_o.Requeter_get_remises_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/remises");
             }
             catch (Exception ex)
             {
@@ -139,7 +139,7 @@ namespace telsadex.concepteur
             {
                 // Appel rdv
                 Requete_api_cl Requeterdv_o = new Requete_api_cl("rdv", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i);
-                return await Requeterdv_o.Requeter_get_rdv_async("https://api.salonbooking.example", "/api/rdv/user/{user_id}/rdv");
+                return await Requeterdv_o.Requeter_get_rdv_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/rdv");
             }
             catch (Exception ex)
             {
@@ -160,7 +160,7 @@ namespace telsadex.concepteur
 
                 // Appel delrdv
                 Requete_api_cl Requetedelrdv_o = new Requete_api_cl("delrdv", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i);
-                return await Requetedelrdv_o.Requeter_del_delrdv_async("https://api.salonbooking.example", "/api/rdv/user/{user_id}/rdv", param_body_o);
+                return await Requetedelrdv_o.Requeter_del_delrdv_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/rdv", param_body_o);
             }
             catch (Exception ex)
             {
@@ -178,7 +178,7 @@ namespace telsadex.concepteur
             {
                 // Appel clerdv
                 Requete_api_cl Requeteclerdv_o = new Requete_api_cl("clerdv", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i, Donnees_cl.Current.Salon_obj.Id_i_st);
-                return await Requeteclerdv_o.Requeter_get_clerdv_async("https://api.salonbooking.example", "/api/rdv/user/{user_id}/salon/{salon_id}/key");
+                return await Requeteclerdv_o.Requeter_get_clerdv_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/salon/{salon_id}/key");
             }
             catch (Exception ex)
             {
@@ -199,7 +199,7 @@ namespace telsadex.concepteur
 
                 // Appel mdp
                 Requete_api_cl Requetemdp_o = new Requete_api_cl("mdp", "API_TOKEN_PLACEHOLDER");
-                return await Requetemdp_o.Requeter_post_mdp_async("https://api.salonbooking.example", "/api/rdv/forgotpassword", param_body_o);
+                return await Requetemdp_o.Requeter_post_mdp_async(Api_hairnet_cl.url_base_co, "/api/rdv/forgotpassword", param_body_o);
             }
             catch (Exception ex)
             {
@@ -220,7 +220,7 @@ namespace telsadex.concepteur
 
                 // Appel deluser
                 Requete_api_cl Requetedeluser_o = new Requete_api_cl("deluser", tokenselect_st, del_userid_i);
-                return await Requetedeluser_o.Requeter_post_deluser_async("https://api.salonbooking.example", "/api/rdv/user/{user_id}/delete", param_body_o);
+                return await Requetedeluser_o.Requeter_post_deluser_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/delete", param_body_o);
             }
             catch (Exception ex)
             {
@@ -237,7 +237,7 @@ namespace telsadex.concepteur
                 // Appel version
                 Requete_api_cl Requeteversion_o = new Requete_api_cl("version", "API_TOKEN_PLACEHOLDER");
                 // The version check uses a different host from every other route.
-                return await Requeteversion_o.Requeter_get_version_async("https://www.bookingversion.example", "/api/user/version");
+                return await Requeteversion_o.Requeter_get_version_async(Api_hairnet_cl.url_version_co, "/api/user/version");
 
             }
             catch (Exception ex)

@@ -16,8 +16,9 @@ namespace telsadex.modele
     /// </summary>
     class Api_hairnet_cl
     {
-        public const string url_base_co = "https://api.salonbooking.example";//Url core Api Recuperer
-        public const string url_version_co = "https://version.salonbooking.example";//Url core Api Version
+        // TELSADEX_URL_API et TELSADEX_URL_VERSION, si elles sont définies, remplacent ces adresses
+        public static readonly string url_base_co = Environment.GetEnvironmentVariable("TELSADEX_URL_API") ?? "https://api.salonbooking.example";//Url core Api Recuperer
+        public static readonly string url_version_co = Environment.GetEnvironmentVariable("TELSADEX_URL_VERSION") ?? "https://version.salonbooking.example";//Url core Api Version
         public const string tokengroupe_co = "YOUR_GROUP_TOKEN";//Cléf d'identification du groupe comptes mobiles
 
         public const string post_login_co = "/api/rdv/login";
