@@ -27,7 +27,7 @@ namespace telsadex.Tests
         readonly SemaphoreSlim _lecture = new SemaphoreSlim(0);
         readonly StringWriter _sortie = new StringWriter();
         readonly Thread _fil;
-        readonly Serveur_api_cl _serveur;
+        Serveur_api_cl _serveur;
         static bool _deja_demarre_bo;
         static readonly int _port_i = Port_libre();
 
@@ -47,12 +47,7 @@ namespace telsadex.Tests
         /// <param name="coffre_st">coffre d'un démarrage précédent, sinon un coffre vide</param>
         public Telephone_test(Action<JsonObject> donnees = null, string coffre_st = null)
         {
-            JsonObject donnees_obj = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "donnees.json"))).AsObject();
-            donnees?.Invoke(donnees_obj);
-            string fichier_st = Path.GetTempFileName();
-            File.WriteAllText(fichier_st, donnees_obj.ToJsonString());
-            _serveur = new Serveur_api_cl(fichier_st);
-            _serveur.Demarrer(_port_i);
+            Demarrer_api(donnees);
 
             Coffre_st = coffre_st ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
             Environment.SetEnvironmentVariable("TELSADEX_SECURESTORAGE", Coffre_st);
@@ -65,6 +60,18 @@ namespace telsadex.Tests
             _fil = new Thread(() => { Telephone_cl.Demarrer(typeof(telsadex.Droid.MainActivity).Assembly); _lecture.Release(); });
             _fil.Start();
             Attendre();
+        }
+
+        /// <summary>Redémarre l'API des salons à partir de donnees.json changé (ce que le serveur aurait changé de son côté).</summary>
+        public void Demarrer_api(Action<JsonObject> donnees)
+        {
+            _serveur?.Arreter();
+            JsonObject donnees_obj = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "donnees.json"))).AsObject();
+            donnees?.Invoke(donnees_obj);
+            string fichier_st = Path.GetTempFileName();
+            File.WriteAllText(fichier_st, donnees_obj.ToJsonString());
+            _serveur = new Serveur_api_cl(fichier_st);
+            _serveur.Demarrer(_port_i);
         }
 
         public override string ReadLine()
@@ -81,7 +88,7 @@ namespace telsadex.Tests
             return Ecran;
         }
 
-        /// <summary>Touche l'élément dont le texte suit le numéro à l'écran.</summary>
+        /// <summary>Touche l'élément dont le texte suit le numéro à l'écran (le dernier s'il y en a plusieurs).</summary>
         public string Toucher(string texte_st) => Taper(Numero(texte_st));
 
         /// <summary>Tape la valeur dans la saisie (ou la liste déroulante) dont le texte est donné.</summary>
@@ -96,7 +103,7 @@ namespace telsadex.Tests
 
         string Numero(string texte_st)
         {
-            MatchCollection trouves = Regex.Matches(Ecran, @"\[(\d+)\] [(\[]?" + Regex.Escape(texte_st));
+            MatchCollection trouves = Regex.Matches(Ecran, @"\[(\d+)\] (?:[^\n\[]*?|\[)" + Regex.Escape(texte_st));
             Assert.True(trouves.Count > 0, "« " + texte_st + " » n'est pas à l'écran :\n" + Ecran);
             return trouves[trouves.Count - 1].Groups[1].Value;
         }

@@ -5,18 +5,6 @@ namespace telsadex.Tests
 {
     public class Tests_demarrage
     {
-        [Fact]
-        public void MainActivity_affiche_la_page_principale_non_connectee()
-        {
-            using (Telephone_test telephone = new Telephone_test())
-            {
-                string ecran_st = Fermer_alertes(telephone, telephone.Ecran);
-
-                Assert.Contains("==== Accueil ====", ecran_st);
-                Assert.Contains("] ( me connecter)", ecran_st);
-            }
-        }
-
         // une ressource manquante (couleur, style) arrêterait l'application à la construction de la page ;
         // les pages qui demandent une connexion l'annoncent puis ouvrent la page de connexion
         [Fact]

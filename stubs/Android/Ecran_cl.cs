@@ -121,7 +121,8 @@ namespace Android.App
                     {
                         Cell cellule = (Cell)liste.ItemTemplate.CreateContent();
                         cellule.BindingContext = item;
-                        ecran_sb.AppendLine("[" + Action(_ => liste.SelectedItem = item) + "] - " + Texte((cellule as ViewCell)?.View));
+                        string choisi_st = item == liste.SelectedItem ? " (sélectionné)" : "";
+                        ecran_sb.AppendLine("[" + Action(_ => liste.SelectedItem = item) + "] - " + Texte((cellule as ViewCell)?.View) + choisi_st);
                     }
                     return;
                 case CarouselView carrousel:
