@@ -4,9 +4,7 @@
 // liste déroulante, "retour" revient à la page précédente, une ligne vide réaffiche l'écran. Les
 // alertes attendent leur réponse.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -31,11 +29,10 @@ namespace Android.App
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alerte) => _alertes_q.Enqueue(alerte));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, choix) => _alertes_q.Enqueue(choix));
 
-            Page principale = application.MainPage;
-            principale.IsPlatformEnabled = true;
-            if (principale is NavigationPage navigation)
-                navigation.PropertyChanged += (sender, e) => { if (e.PropertyName == NavigationPage.CurrentPageProperty.PropertyName) Montrer(navigation.CurrentPage); };
-            Montrer(principale is NavigationPage nav ? nav.CurrentPage : principale);
+            NavigationPage navigation = (NavigationPage)application.MainPage;
+            navigation.IsPlatformEnabled = true;
+            navigation.PropertyChanged += (sender, e) => { if (e.PropertyName == NavigationPage.CurrentPageProperty.PropertyName) Montrer(navigation.CurrentPage); };
+            Montrer(navigation.CurrentPage);
         }
 
         internal bool Alerte_en_attente => _alertes_q.Count > 0;
@@ -67,10 +64,8 @@ namespace Android.App
             _actions_dic.Clear();
             StringBuilder ecran_sb = new StringBuilder();
             ecran_sb.AppendLine();
-            View titre = NavigationPage.GetTitleView(_page_affichee);
-            if (titre != null) Parcourir(titre, ecran_sb, true);
-            else ecran_sb.AppendLine("==== " + _page_affichee.Title + " ====");
-            if (_page_affichee is ContentPage contenu) Parcourir(contenu.Content, ecran_sb, false);
+            Parcourir(NavigationPage.GetTitleView(_page_affichee), ecran_sb, true);
+            Parcourir(((ContentPage)_page_affichee).Content, ecran_sb, false);
             Console.Write(ecran_sb.ToString());
         }
 
@@ -95,8 +90,7 @@ namespace Android.App
                     else if (!string.IsNullOrEmpty(texte_st)) ecran_sb.AppendLine(texte_st);
                     return;
                 case Button bouton:
-                    string etat_st = bouton.IsEnabled ? "" : " (inactif)";
-                    ecran_sb.AppendLine("[" + Action(_ => { avant_action?.Invoke(); if (bouton.IsEnabled) ((IButtonController)bouton).SendClicked(); }) + "] (" + bouton.Text + ")" + etat_st);
+                    ecran_sb.AppendLine("[" + Action(_ => { avant_action?.Invoke(); ((IButtonController)bouton).SendClicked(); }) + "] (" + bouton.Text + ")");
                     return;
                 case ImageButton image:
                     ecran_sb.AppendLine("[" + Action(_ => ((IButtonController)image).SendClicked()) + "] [image " + (image.Source as FileImageSource)?.File + "]");
