@@ -71,6 +71,7 @@ namespace telsadex.Tests
             string fichier_st = Path.GetTempFileName();
             File.WriteAllText(fichier_st, donnees_obj.ToJsonString());
             _serveur = new Serveur_api_cl(fichier_st);
+            File.Delete(fichier_st);
             _serveur.Demarrer(_port_i);
         }
 
