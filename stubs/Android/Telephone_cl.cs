@@ -47,16 +47,6 @@ namespace Android.App
 
         public override void Post(SendOrPostCallback d, object state) => _taches.Add(() => d(state));
 
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (Est_fil_ui()) { d(state); return; }
-            using (ManualResetEventSlim fait = new ManualResetEventSlim())
-            {
-                Post(_ => { try { d(state); } finally { fait.Set(); } }, null);
-                fait.Wait();
-            }
-        }
-
         public override SynchronizationContext CreateCopy() => this;
 
         public override void OperationStarted() => Interlocked.Increment(ref _operations_i);
