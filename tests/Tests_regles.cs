@@ -78,6 +78,7 @@ namespace telsadex.Tests
         [InlineData("mobile", "0612345678", true)]
         [InlineData("mobile", "+33712345678", true)]
         [InlineData("mobile", "0032471234567", true)]
+        [InlineData("mobile", "+41791234567", true)]
         [InlineData("mobile", "0145000001", false)]
         [InlineData("mobile", "061234567", false)]
         [InlineData("mobile", "06 12 34 56 78", false)]
@@ -306,6 +307,19 @@ namespace telsadex.Tests
                 telephone.Saisir("Votre téléphone mobile ou email", "inconnu@example.com");
                 telephone.Toucher("Mot de passe oublié ?");
                 Assert.Contains("Aucun compte ne correspond à cet identifiant.", telephone.Toucher("Oui"));
+            }
+        }
+
+        [Fact]
+        public void Localisation_d_un_salon_sans_code_postal()
+        {
+            using (Telephone_test telephone = new Telephone_test(donnees => donnees["salons"][0]["cp"] = null))
+            {
+                telephone.Toucher("Les salons");
+                telephone.Toucher("Salon Lumière");
+                telephone.Toucher("Valider");
+
+                Assert.Contains("page web : https://www.google.fr/maps/place/12+rue+de+la+Paix++Paris", telephone.Toucher("h"));
             }
         }
 

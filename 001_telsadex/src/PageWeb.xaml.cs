@@ -138,9 +138,9 @@ namespace telsadex
                 {
                     // Spaces become '+' in each part, then accents are stripped from the whole
                     // URL. For example "12 rue Noël", "75 001", "Paris" gives
-                    // ".../place/12+rue+Noel+75+001+Paris". Adresse_st, Cp_st and Ville_st must be
-                    // non-null or Replace throws.
-                    my_navigateur_web.Source = Outils_cl.Supprimer_accent("https://www.google.fr/maps/place/" + salon_obj.Adresse_st.Replace(" ", "+") + "+" + salon_obj.Cp_st.Replace(" ", "+") + "+" + salon_obj.Ville_st.Replace(" ", "+"));
+                    // ".../place/12+rue+Noel+75+001+Paris". A missing Adresse_st, Cp_st or Ville_st
+                    // leaves its part empty.
+                    my_navigateur_web.Source = Outils_cl.Supprimer_accent("https://www.google.fr/maps/place/" + salon_obj.Adresse_st?.Replace(" ", "+") + "+" + salon_obj.Cp_st?.Replace(" ", "+") + "+" + salon_obj.Ville_st?.Replace(" ", "+"));
                 }
             }
             else if (titre_st == "FAQ")

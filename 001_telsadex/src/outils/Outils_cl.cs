@@ -79,7 +79,7 @@ namespace telsadex.outils
         {
             // No spaces, dots or dashes are accepted. "0612345678" matches the first branch
             // (prefix 06 plus 8 digits), while "06 12 34 56 78" fails.
-            Regex telephone_valide_regex = new Regex(@"^(06|07|[\+]336|[\+]337|00336|00337|003526|[\+]3526)[0-9]{8}$|^(00324[5-9]|[\+]324[5-9])[0-9]{7}$|^(00417[5-9]|[\+]417[5-9])[0-9]{9}$", RegexOptions.IgnoreCase);
+            Regex telephone_valide_regex = new Regex(@"^(06|07|[\+]336|[\+]337|00336|00337|003526|[\+]3526)[0-9]{8}$|^(00324[5-9]|[\+]324[5-9])[0-9]{7}$|^(00417[5-9]|[\+]417[5-9])[0-9]{7}$", RegexOptions.IgnoreCase);
             return telephone_valide_regex;
         }
         internal static bool verifier_telephone_valide(string telephone_st)
