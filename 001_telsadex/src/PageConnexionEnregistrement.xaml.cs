@@ -528,7 +528,7 @@ namespace telsadex
                 {
                     // Shown only when the returned account has at least one duplicate in the same
                     // salon.
-                    bool reponse_bo = await DisplayAlert("Attention", "Pour information, vous avez créé plusieurs comptes dans un même salon.", "En savoir plus...", "Continuer");
+                    bool reponse_bo = await Application.Current.MainPage.DisplayAlert("Attention", "Pour information, vous avez créé plusieurs comptes dans un même salon.", "En savoir plus...", "Continuer");
                     if (reponse_bo)
                     {
                         await Application.Current.MainPage.Navigation.PushAsync(new PageWeb("FAQ", null), false);

@@ -200,11 +200,11 @@ namespace telsadex
                                     int? userid_i = null;
                                     object userid_salonid_i_st = null;
                                     string userid_token_st = null;
-                                    // The active account is kept only when both its user id and
-                                    // its salon id differ from the deleted one. In every other
-                                    // case the three values stay null, and the login below runs
+                                    // The active account is kept unless both its user id and
+                                    // its salon id (compared as text) are the deleted one's. Then
+                                    // the three values stay null, and the login below runs
                                     // without a selected account.
-                                    if (Donnees_cl.Current.User_obj.Useridselect_i != choix_supp_compte_salon_obj.userid_i && Donnees_cl.Current.User_obj.Salonidselect_i_st != choix_supp_compte_salon_obj.userid_salonid_i_st)
+                                    if (Donnees_cl.Current.User_obj.Useridselect_i != choix_supp_compte_salon_obj.userid_i || Convert.ToString(Donnees_cl.Current.User_obj.Salonidselect_i_st) != Convert.ToString(choix_supp_compte_salon_obj.userid_salonid_i_st))
                                     {
                                         userid_i = Donnees_cl.Current.User_obj.Useridselect_i;
                                         userid_salonid_i_st = Donnees_cl.Current.User_obj.Salonidselect_i_st;

@@ -311,7 +311,7 @@ namespace telsadex
                 }
 
                 //on lance la recherche
-                string recherche_normalise_st = e.NewTextValue?.ToLower() ?? "";
+                string recherche_normalise_st = e.NewTextValue?.ToLowerInvariant() ?? "";
                 // Signed-out users have no "my salons" list, so only the network list is filtered
                 // for them.
                 if (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter")
@@ -322,8 +322,7 @@ namespace telsadex
                     MessalonsRecherches_obscol = new ObservableCollection<Salon_cl>(from monsalon in _messalons_obscol where monsalon.Nom_st.ToLowerInvariant().Contains(recherche_normalise_st) orderby monsalon.Nom_st select monsalon);
                     Hauteurlistemessalons_do = MessalonsRecherches_obscol.Count * 32 + MessalonsRecherches_obscol.Count;
                 }
-                // Names are lower-cased with the invariant culture, while the search text uses
-                // ToLower with the current culture. The search bar also lower-cases its input.
+                // Names and the search text are both lower-cased with the invariant culture.
                 SalonsRecherches_obscol = new ObservableCollection<Salon_cl>(from salon in _salons_obscol where salon.Nom_st.ToLowerInvariant().Contains(recherche_normalise_st) orderby salon.Nom_st select salon);
 
                 //en conséquence je corriger la hauteur de la liste salont
@@ -405,10 +404,10 @@ namespace telsadex
 
                             //fin du chargement
                             Chargementencours_bo = false;
+                            valide_selection_salon_bo = success_bo;
 
                             // As with loading, the alert is shown only on failure with a non-empty
-                            // message title. Navigation back still happens after it, because
-                            // valide_selection_salon_bo stays true.
+                            // message title. The page then stays open.
                             if ((!success_bo) && (Donnees_cl.Current.Message_obj.Titre_st != null) && (Donnees_cl.Current.Message_obj.Titre_st != ""))
                                 await DisplayAlert(Donnees_cl.Current.Message_obj.Titre_st, Donnees_cl.Current.Message_obj.Message_st, Donnees_cl.Current.Message_obj.Validation_st);
                         }

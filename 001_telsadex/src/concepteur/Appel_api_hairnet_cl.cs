@@ -50,7 +50,7 @@ namespace telsadex.concepteur
             try
             {
                 // Création de la requête user
-                User_param_body_cl param_body_o = new User_param_body_cl(nom_st, prenom_st, genre_i, email_st, mobile_st, mdp_st, salon_i_st);
+                User_param_body_cl param_body_o = new User_param_body_cl(nom_st, prenom_st, genre_i, email_st, mobile_st, mdp_st, salon_i_st, salon_code_i, facebookkey_i);
 
                 // Appel user
                 Requete_api_cl Requeteuser_o = new Requete_api_cl("user", "API_TOKEN_PLACEHOLDER");

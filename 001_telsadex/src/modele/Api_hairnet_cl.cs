@@ -249,14 +249,12 @@ namespace telsadex.modele
                 var contenu_st = await response.Content.ReadAsStringAsync();
 
                 // In debug mode the HTTP status is injected as "delstatus". For example
-                // {"success":true} becomes {"delstatus":"200 OK","success":true}. Insert(1, …)
-                // assumes the body starts with "{". A body lacking the exact text {"success": is
-                // replaced entirely by the status or the HTML error, so its data is lost in debug
-                // mode.
+                // {"success":true} becomes {"delstatus":"200 OK","success":true}. A body that
+                // does not start with "{" is replaced entirely by the status or the HTML error.
                 if (Donnees_cl.Current.Debug_bo)
                 {//Ajouter le statut http au contenu retourné
                     responsestatus_st = "\"delstatus\":\"" + ((int)response.StatusCode).ToString() + " " + response.ReasonPhrase + "\"";
-                    if (contenu_st.IndexOf(@"{""success"":", 0) != -1)
+                    if (contenu_st.StartsWith("{"))
                     {
                         contenu_st = contenu_st.Insert(1, $@"{responsestatus_st},");
                     }

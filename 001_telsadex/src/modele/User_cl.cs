@@ -468,9 +468,9 @@ namespace telsadex.modele
         public async Task<bool> Deconnecter_utilisateur()
         {
             var reponse1_bo = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Déconnexion", "Souhaitez-vous vous déconnecter ?", "Oui", "Non");
-            // The second question appears only when automatic login is on. Answering "Non" removes
-            // both stored credentials.
-            if (Donnees_cl.Current.User_obj.Connexionauto_bo == true && (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Connexion automatique", "Souhaitez-vous conserver la connexion automatique au prochain lancement de l'application ?", "Oui", "Non")) == false)
+            // The second question appears only on sign-out with automatic login on. Answering
+            // "Non" removes both stored credentials.
+            if (reponse1_bo == true && Donnees_cl.Current.User_obj.Connexionauto_bo == true && (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Connexion automatique", "Souhaitez-vous conserver la connexion automatique au prochain lancement de l'application ?", "Oui", "Non")) == false)
             {
                 Donnees_cl.Current.User_obj.Connexionauto_bo = false;
                 SecureStorage.Remove(connexion_auto_identifiant_co);

@@ -92,10 +92,11 @@ namespace telsadex.outils
         public static Regex email_valide_regex = creer_email_valide_regex();
         private static Regex creer_email_valide_regex()
         {
-            // An unquoted local part may not start or end with a dot or contain two dots in a row.
+            // An unquoted local part may not be empty, start or end with a dot or contain two dots
+            // in a row.
             // The domain must start and end with a letter or digit and finish with a dot and at
             // least two letters.
-            Regex email_valide_regex = new Regex(@"^(?!\.)(""([^""\r\\]|\\[""\r\\])*""|([-a-z0-9_]|(?<!\.)\.)*)(?<!\.)@[a-z0-9][\w\.-]*[a-z0-9]\.[a-z][a-z\.]*[a-z]$", RegexOptions.IgnoreCase);
+            Regex email_valide_regex = new Regex(@"^(?!\.)(""([^""\r\\]|\\[""\r\\])*""|([-a-z0-9_]|(?<!\.)\.)+)(?<!\.)@[a-z0-9][\w\.-]*[a-z0-9]\.[a-z][a-z\.]*[a-z]$", RegexOptions.IgnoreCase);
             return email_valide_regex;
         }
         internal static bool verifier_email_valide(string email_st)
