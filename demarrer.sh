@@ -9,4 +9,4 @@ api=$!
 trap 'kill $api' EXIT
 sleep 1
 TELSADEX_URL_API=http://127.0.0.1:$port TELSADEX_URL_VERSION=http://127.0.0.1:$port \
-  dotnet 002_telsadexDroid/bin/Debug/net10.0/telsadexDroid.dll
+  dotnet telsadex.Droid/bin/Debug/net10.0/telsadexDroid.dll

@@ -1,5 +1,5 @@
 // Stand-in : le démarrage du processus de l'application, qu'Android fait sur un téléphone. Compilé
-// dans la tête (002_telsadexDroid), il remet la main au système qui lance l'activité MainLauncher.
+// dans la tête (telsadex.Droid), il remet la main au système qui lance l'activité MainLauncher.
 static class Demarrage
 {
     static int Main()
