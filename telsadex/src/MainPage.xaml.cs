@@ -8,6 +8,7 @@ using telsadex.modele;
 using telsadex.outils;
 
 using telsadex.concepteur;
+using telsadex.configuration;
 
 namespace telsadex
 {
@@ -80,8 +81,8 @@ namespace telsadex
                 // Setting "echec" stops the constructor from retrying when MainPage is rebuilt,
                 // and gives the button handlers and OnAppearing a message to show.
                 Donnees_cl.Current.Version_appli_obj.Mise_a_jour_st = "echec";
-                Donnees_cl.Current.Version_appli_obj.Message_st = "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné.";
-                await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                Donnees_cl.Current.Version_appli_obj.Message_st = Message_cl.erreurverifversionappli_co;
+                await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -118,7 +119,7 @@ namespace telsadex
             catch (Exception Ex)
             {
                 Chargementencours_bo = false;
-                await DisplayAlert("Liste des salons de coiffure", "Impossible de récupérer la liste des salons. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurrecuplistesalonspbnet_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
                 // Returns true even on an exception, so a failed salon load is reported but never
                 // blocks the sign-in that follows.
                 return true;
@@ -137,15 +138,15 @@ namespace telsadex
 
             // The greeting text doubles as the signed-out marker; the leading space is part of the
             // compared value, so changing the label text breaks this test.
-            if (Donnees_cl.Current.User_obj.Bonjour_st == " me connecter")
+            if (Donnees_cl.Current.User_obj.Bonjour_st == User_cl.connexion_co)
             {
                 try
                 {
                     //  SE CONNECTER AUTOMATIQUEMENT AVEC LES IDENTIFIANT STOCKES
                     string identifiant_st = "";
                     string motpasse_st = "";
-                    identifiant_st = await SecureStorage.GetAsync("identifiant");
-                    motpasse_st = await SecureStorage.GetAsync("motpasse");
+                    identifiant_st = await SecureStorage.GetAsync(User_cl.connexion_auto_identifiant_co);
+                    motpasse_st = await SecureStorage.GetAsync(User_cl.connexion_auto_motpasse_co);
 
                     // Both values must be non-null and non-empty; a missing key in SecureStorage
                     // gives null, which skips the attempt silently.
@@ -177,9 +178,9 @@ namespace telsadex
                         // true result) opens the FAQ page on top.
                         if (Donnees_cl.Current.User_obj.Nb_doublons_salon_i > 0)
                         {
-                            if (await DisplayAlert("Attention", "Pour information, vous avez créé plusieurs comptes dans un même salon.", "En savoir plus...", "Continuer"))
+                            if (await DisplayAlert(Message_cl.titreattention_co, Message_cl.doublonssalon_co, Message_cl.btensavoirplus_co, Message_cl.btcontinuer_co))
                             {
-                                await Navigation.PushAsync(new PageWeb("FAQ",  null), false);
+                                await Navigation.PushAsync(new PageWeb(Message_cl.titrewebfaq_co,  null), false);
                             }
                         }
                     }
@@ -189,7 +190,7 @@ namespace telsadex
                     // Resets the loading flag, which may still be true if Connecter_utilisateur
                     // threw between the two assignments.
                     Chargementencours_bo = false;
-                    await DisplayAlert("Connexion", "La connexion automatique semble ne pas avoir fonctionné correctement. Si cela persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionauto_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
                 }
             }
         }
@@ -219,7 +220,7 @@ namespace telsadex
             }
             else if (Donnees_cl.Current.Version_appli_obj.Message_st != "")
             {
-                await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
             }
         }
 
@@ -238,11 +239,11 @@ namespace telsadex
             {
                 if (Donnees_cl.Current.Version_appli_obj.Message_st != null && Donnees_cl.Current.Version_appli_obj.Message_st != "")
                 {
-                    await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                 }
                 else
                 {
-                    await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
                 }
             }
         }
@@ -259,17 +260,17 @@ namespace telsadex
                 {
                     if (Donnees_cl.Current.Version_appli_obj.Message_st != null && Donnees_cl.Current.Version_appli_obj.Message_st != "")
                     {
-                        await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                        await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                     }
                     else
                     {
-                        await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                        await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
                     }
                 }
             }
             catch(Exception Ex)
             {
-                await DisplayAlert("Liste des salons de coiffure", "Impossible de récupérer la liste des salons." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurrecuplistesalons_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -283,11 +284,11 @@ namespace telsadex
             {
                 if (Donnees_cl.Current.Version_appli_obj.Message_st != null && Donnees_cl.Current.Version_appli_obj.Message_st != "")
                 {
-                    await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                 }
                 else
                 {
-                    await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
                 }
             }
         }
@@ -304,50 +305,50 @@ namespace telsadex
                     // salon; otherwise the user is sent to the sign-in page.
                     if (Donnees_cl.Current.User_obj == null || Donnees_cl.Current.User_obj.Useridselect_i == null || Donnees_cl.Current.User_obj.Useridselect_i == 0 || Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                     {
-                        await DisplayAlert("Connexion", "Veuillez vous connecter ou vous enregistrer afin d'identifier votre salon pour la prise de rendez-vous.", "OK");
+                        await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionrdvsalon_co, Message_cl.btok_co);
                         await Navigation.PushAsync(new PageConnexion(), false);
                     }
                     else
                     {
-                        await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false);
+                        await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false);
                     }
                 }
                 else if (sender as Button == actus_bt || sender as ImageButton == actus_imbt)
                 {
-                    await Navigation.PushAsync(new PageWeb("Actus", null), false);
+                    await Navigation.PushAsync(new PageWeb(Message_cl.titrewebactus_co, null), false);
                 }
                 else if (sender as Button == facebook_bt || sender as ImageButton == facebook_imbt)
                 {
                     if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                     {
-                        await DisplayAlert("Connexion", "Veuillez sélectionner un salon avant d'accéder à sa page facebook.", "OK");
+                        await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.facebookaucunsalonselect_co, Message_cl.btok_co);
                         await Navigation.PushAsync(new PageSalonsListe(), false);
                     }
                     else if (Donnees_cl.Current.Salon_obj.Facebook_st == null || Donnees_cl.Current.Salon_obj.Facebook_st == "")
                     {
-                        await DisplayAlert("Page Facebook", "La page Facebook de votre salon est en cours de construction...", "OK");
+                        await DisplayAlert(Message_cl.titrefacebook_co, Message_cl.facebookconstruction_co, Message_cl.btok_co);
                     }
                     else
                     {
-                        await Navigation.PushAsync(new PageWeb("Facebook", null), false);
+                        await Navigation.PushAsync(new PageWeb(Message_cl.titrewebfacebook_co, null), false);
                     }
                 }
                 else if (sender as Button == avis_bt || sender as ImageButton == avis_imbt)
                 {
-                    await Navigation.PushAsync(new PageWeb("Votre avis", null), false);
+                    await Navigation.PushAsync(new PageWeb(Message_cl.titrewebavis_co, null), false);
                 }
                 else if (sender as Button == localisation_bt)
                 {
                     if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                     {
-                        await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK");
+                        await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co);
                         await Navigation.PushAsync(new PageSalonsListe(), false);
                     }
                     else
                     {
                         // Only the location page receives the salon object; the other pages are
                         // opened with null.
-                        await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false);
+                        await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false);
                     }
                 }
             }
@@ -355,11 +356,11 @@ namespace telsadex
             {
                 if (Donnees_cl.Current.Version_appli_obj.Message_st != null && Donnees_cl.Current.Version_appli_obj.Message_st != "")
                 {
-                    await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                 }
                 else
                 {
-                    await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
                 }
             }
         }
@@ -371,7 +372,7 @@ namespace telsadex
                 // The discounts page needs only a signed-in user, not a selected salon.
                 if (Donnees_cl.Current.User_obj == null || Donnees_cl.Current.User_obj.Useridselect_i == null || Donnees_cl.Current.User_obj.Useridselect_i == 0)
                 {
-                    await DisplayAlert("Connexion", "Veuillez vous connecter ou vous enregistrer afin de visualiser la liste de vos remises.", "OK");
+                    await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionlisteremises_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageConnexion(), false);
                 }
                 else
@@ -383,11 +384,11 @@ namespace telsadex
             {
                 if (Donnees_cl.Current.Version_appli_obj.Message_st != null && Donnees_cl.Current.Version_appli_obj.Message_st != "")
                 {
-                    await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                 }
                 else
                 {
-                    await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
                 }
             }
         }
@@ -409,12 +410,12 @@ namespace telsadex
                 // before Id_i_st is read.
                 if (Donnees_cl.Current.Salon_obj.Id_i_st == null)
                 {
-                    await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageSalonsListe(), false);
                 }
                 else if (Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "")
                 {
-                    await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co);
                 }
                 else
                 {
@@ -428,16 +429,16 @@ namespace telsadex
                     }
                     catch (System.ArgumentNullException Ex)
                     {
-                        await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
                     }
                     catch (FeatureNotSupportedException Ex)
                     {
-                        await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
                     }
                     catch (Exception Ex)
                     {
                         // Other error has occurred.
-                        await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(Ex.Message), Message_cl.btok_co);
                     }
                 }
             }
@@ -445,11 +446,11 @@ namespace telsadex
             {
                 if (Donnees_cl.Current.Version_appli_obj.Message_st != null && Donnees_cl.Current.Version_appli_obj.Message_st != "")
                 {
-                    await DisplayAlert("Mise à jour", Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                 }
                 else
                 {
-                    await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                    await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
                 }
             }
         }

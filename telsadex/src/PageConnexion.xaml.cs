@@ -1,5 +1,6 @@
 using telsadex.modele;
 using telsadex.outils;
+using telsadex.configuration;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -91,7 +92,7 @@ namespace telsadex
 			{
 				// The alert is awaited before the push so the salon list opens only after the user
 				// closes the message.
-				await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
 				await Navigation.PushAsync(new PageSalonsListe(), false);
 				// Stops here so no phone check or dial is tried for a salon that is not chosen.
 				return;
@@ -100,7 +101,7 @@ namespace telsadex
 			// Contrôle numéro de téléphone : s'il n'est pas null, s'il n'est pas vide. Alerte affichée si l'un des contrôles défavorables. Le return évite l'affichage d'une autre alerte.
 			if ((Donnees_cl.Current.Salon_obj.Tel_st == null) || (Donnees_cl.Current.Salon_obj.Tel_st == ""))
 			{
-				await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK");		
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co);		
 				return;
 			}
 			
@@ -116,18 +117,18 @@ namespace telsadex
 			{
 				// The empty and null checks above make this path unexpected, so the text matches
 				// the missing-number alert.
-				await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon."+Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co+Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 			}
 			catch (Xamarin.Essentials.FeatureNotSupportedException ex)
 			{
 				// PhoneDialer reports devices with no calling feature through this exception.
-				await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée."+Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co+Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 			}
 			catch (Exception ex)
 			{
 				// Catches any other failure from the dialer so the handler never throws out of an
 				// async void method.
-				await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste."+Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co+Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 			}
 		}
 
@@ -142,7 +143,7 @@ namespace telsadex
 			if (sender as Button == pp_rdv_bt)
 			{
 				// No salon is passed, so the booking page is opened even when no salon is chosen.
-				await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false);
+				await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false);
 			}
 			// Affichage page web "Localisation salon".
 			else if (sender as Button == localisation_bt)
@@ -150,14 +151,14 @@ namespace telsadex
 				// Si aucun salon sélectionné, alerte affichée et page salons liste affichée.
 				if ((Donnees_cl.Current.Salon_obj == null) || (Donnees_cl.Current.Salon_obj.Id_i_st == null))
 				{
-					await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.","OK");
+					await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co,Message_cl.btok_co);
 					await Navigation.PushAsync(new PageSalonsListe(), false);
 				}
 				else
 				{
 					// The chosen salon object is passed to the web page to build the location
 					// view.
-					await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false);
+					await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false);
 				}
 			}
 		}

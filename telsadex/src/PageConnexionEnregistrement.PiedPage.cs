@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using telsadex.modele;
 using telsadex.outils;
+using telsadex.configuration;
 
 namespace telsadex
 {
@@ -15,13 +16,13 @@ namespace telsadex
 		/// </summary>
 		private async void Clic_appeler_salon(object sender, EventArgs e) {
 			if(Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null) {
-				await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
 				// Only runs after the alert is dismissed, so the salon list opens once the user
 				// has read the message.
 				await Navigation.PushAsync(new PageSalonsListe(), false);
 			}
 			else if(Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "")
-				await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.","OK");
+				await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co,Message_cl.btok_co);
 			else
 			{
 				// The number is non-empty here, but the dialer can still throw. Each failure shows
@@ -33,13 +34,13 @@ namespace telsadex
 				catch(ArgumentNullException ex) {
 					// Reuses the missing-number text, since a null argument means the same thing
 					// to the user.
-					await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+					await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 				}
 				catch(FeatureNotSupportedException fnse) {
-					await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + Outils_cl.Afficher_exceptionmsg_si_debug(fnse.Message), "OK");
+					await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + Outils_cl.Afficher_exceptionmsg_si_debug(fnse.Message), Message_cl.btok_co);
 				}
 				catch(Exception ex) {
-					await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+					await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 				}
 			}
 		}
@@ -48,15 +49,15 @@ namespace telsadex
 			// One handler serves both buttons. Booking needs no chosen salon; only the location
 			// page checks for one.
 			if(sender as Button == pp_rdv_bt)
-				await Navigation.PushAsync(new PageWeb("Prendre RDV"), false);
+				await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co), false);
 			else if(sender as Button == localisation_bt) {
 				if(Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null) {
-					await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK");
+					await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co);
 					await Navigation.PushAsync(new PageSalonsListe(), false);
 				}
 				else {
 					// The chosen salon is passed in so the web page can show where it is.
-					await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false);
+					await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false);
 				}
 			}
 		}

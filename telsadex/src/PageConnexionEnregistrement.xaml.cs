@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using telsadex.modele;
 using telsadex.concepteur;
 using telsadex.outils;
+using telsadex.configuration;
 
 namespace telsadex
 {
@@ -137,12 +138,12 @@ namespace telsadex
                 // Saisie de l'identifiant obligatoire
                 if (string.IsNullOrEmpty(identifiant_en.Text) || string.IsNullOrWhiteSpace(identifiant_en.Text))
                 {
-                    await DisplayAlert("Validation", "Veuillez renseigner votre identifiant afin de réinitialiser votre mot de passe.", "OK");
+                    await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.renseigneridentifiantprmdp_co, Message_cl.btok_co);
                     return;
                 }
 
                 // Confirmation de poursuite
-                if (await DisplayAlert("Réinitialisation du mot de passe", "Souhaitez-vous réinitialiser votre mot de passe ?", "Oui", "Non"))
+                if (await DisplayAlert(Message_cl.titremdp_co, Message_cl.reinitialisermdp_co, "Oui", "Non"))
                 {
                     // Appel de la route
                     Reponse_delrdv_clerdv_mdp_deluser_cl reponse_delrdv_clerdv_mdp_deluser_obj = null;
@@ -155,7 +156,7 @@ namespace telsadex
                     // A null response is treated like a network failure.
                     if (reponse_delrdv_clerdv_mdp_deluser_obj == null)
                     {
-                        await DisplayAlert("Réinitialisation du mot de passe", "Impossible de réinitialiser le mot de passe. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon.", "OK");
+                        await DisplayAlert(Message_cl.titremdp_co, Message_cl.erreurreinitialisationmdp_co, Message_cl.btok_co);
                         return;
                     }
 
@@ -166,23 +167,23 @@ namespace telsadex
                         // through Afficher_exceptionmsg_si_debug.
                         if (reponse_delrdv_clerdv_mdp_deluser_obj.Error_st != null && reponse_delrdv_clerdv_mdp_deluser_obj.Error_st != "")
                         {
-                            await DisplayAlert("Réinitialisation du mot de passe", reponse_delrdv_clerdv_mdp_deluser_obj.Error_st, "OK");
+                            await DisplayAlert(Message_cl.titremdp_co, reponse_delrdv_clerdv_mdp_deluser_obj.Error_st, Message_cl.btok_co);
                             return;
                         }
                         else if (reponse_delrdv_clerdv_mdp_deluser_obj.Message_st != null && reponse_delrdv_clerdv_mdp_deluser_obj.Message_st != "")
                         {
-                            await DisplayAlert("Réinitialisation du mot de passe", "Impossible de réinitialiser le mot de passe. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_delrdv_clerdv_mdp_deluser_obj.Delstatus_st + " (" + reponse_delrdv_clerdv_mdp_deluser_obj.Message_st + ")"), "OK");
+                            await DisplayAlert(Message_cl.titremdp_co, Message_cl.erreurreinitialisationmdp_co + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_delrdv_clerdv_mdp_deluser_obj.Delstatus_st + " (" + reponse_delrdv_clerdv_mdp_deluser_obj.Message_st + ")"), Message_cl.btok_co);
                             return;
                         }
                         else
                         {
-                            await DisplayAlert("Réinitialisation du mot de passe", "Impossible de réinitialiser le mot de passe. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_delrdv_clerdv_mdp_deluser_obj.Delstatus_st), "OK");
+                            await DisplayAlert(Message_cl.titremdp_co, Message_cl.erreurreinitialisationmdp_co + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_delrdv_clerdv_mdp_deluser_obj.Delstatus_st), Message_cl.btok_co);
                             return;
                         }
                     }
 
                     // Reached only when Success_bo is true.
-                    await DisplayAlert("Réinitialisation du mot de passe", "Votre mot de passe va être réinitialisé. Vous allez recevoir un email pour créer votre nouveau mot de passe.", "OK");
+                    await DisplayAlert(Message_cl.titremdp_co, Message_cl.reinitialisationmdpsucces_co, Message_cl.btok_co);
                 }
             }
             catch (Exception ex)
@@ -190,7 +191,7 @@ namespace telsadex
                 // Cleared here as well, since an exception can skip the reset that follows the
                 // call.
                 Chargementencours_bo = false;
-                await DisplayAlert("Réinitialisation du mot de passe", "Impossible de réinitialiser le mot de passe. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titremdp_co, Message_cl.erreurreinitialisationmdp_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -201,14 +202,14 @@ namespace telsadex
                 // Saisie de l'identifiant obligatoire
                 if (string.IsNullOrEmpty(identifiant_en.Text) || string.IsNullOrWhiteSpace(identifiant_en.Text))
                 {
-                    await DisplayAlert("Validation", "Veuillez renseigner votre identifiant (email ou mobile).", "OK");
+                    await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.renseignerlogin_co, Message_cl.btok_co);
                     return;
                 }
 
                 // Saisie du mot de passe obligatoire
                 if (string.IsNullOrEmpty(motpasse_en.Text) || string.IsNullOrWhiteSpace(motpasse_en.Text))
                 {
-                    await DisplayAlert("Validation", "Veuillez renseigner votre mot de passe.", "OK");
+                    await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.renseignermdp_co, Message_cl.btok_co);
                     return;
                 }
 
@@ -235,15 +236,15 @@ namespace telsadex
                         Donnees_cl.Current.User_obj.Connexionauto_bo = true;
                         // The stored identifier is the same space-free form that was used to sign
                         // in.
-                        await SecureStorage.SetAsync("identifiant", identifiant_en.Text.Replace(" ", ""));
-                        await SecureStorage.SetAsync("motpasse", motpasse_en.Text);
+                        await SecureStorage.SetAsync(User_cl.connexion_auto_identifiant_co, identifiant_en.Text.Replace(" ", ""));
+                        await SecureStorage.SetAsync(User_cl.connexion_auto_motpasse_co, motpasse_en.Text);
                     }
                     catch (Exception ex)
                     {
                         // A storage failure only warns the user. Execution continues after the
                         // catch, so the sign-in still completes and navigation still happens.
                         Chargementencours_bo = false;
-                        await DisplayAlert("Connexion", "L'option \"se souvenir de moi\" n'a pas fonctionné. Si cela persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.sesouvenirdemoi_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                     }
                 }
                 else // sinon, efface les informations individuelles de connexion (compte identifiant & motpasse) si elles existaient
@@ -251,8 +252,8 @@ namespace telsadex
                     // Unchecking the box clears any stored credentials, even ones saved in an
                     // earlier session.
                     Donnees_cl.Current.User_obj.Connexionauto_bo = false;
-                    SecureStorage.Remove("identifiant");
-                    SecureStorage.Remove("motpasse");
+                    SecureStorage.Remove(User_cl.connexion_auto_identifiant_co);
+                    SecureStorage.Remove(User_cl.connexion_auto_motpasse_co);
                 }
 
                 // Navigue vers Page principale
@@ -263,18 +264,18 @@ namespace telsadex
                 {
                     // After PopToRootAsync this page is no longer on the stack, so the alert and
                     // the FAQ push go through Application.Current.MainPage.
-                    bool reponse_bo = await Application.Current.MainPage.DisplayAlert("Attention", "Pour information, vous avez créé plusieurs comptes dans un même salon.", "En savoir plus...", "Continuer");
+                    bool reponse_bo = await Application.Current.MainPage.DisplayAlert(Message_cl.titreattention_co, Message_cl.doublonssalon_co, Message_cl.btensavoirplus_co, Message_cl.btcontinuer_co);
                     if (reponse_bo)
                     {
                         // Pushed without animation.
-                        await Application.Current.MainPage.Navigation.PushAsync(new PageWeb("FAQ", null), false);
+                        await Application.Current.MainPage.Navigation.PushAsync(new PageWeb(Message_cl.titrewebfaq_co, null), false);
                     }
                 }
             }
             catch (Exception ex)
             {
                 Chargementencours_bo = false;
-                await DisplayAlert("Connexion", "La connexion semble ne pas avoir fonctionné correctement." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionechec_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -309,7 +310,7 @@ namespace telsadex
             {
                 // A validator exception surfaces as an alert instead of escaping the async void
                 // handler.
-                await DisplayAlert("Validation", "La vérification de saisie des champs ne semble ne pas avoir fonctionné correctement." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.verificationechec_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -332,7 +333,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Validation", "La vérification de saisie des champs ne semble ne pas avoir fonctionné correctement." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.verificationechec_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -354,7 +355,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Validation", "La vérification de saisie des champs ne semble ne pas avoir fonctionné correctement." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.verificationechec_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -377,7 +378,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Validation", "La vérification de saisie des champs ne semble ne pas avoir fonctionné correctement." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.verificationechec_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -411,44 +412,44 @@ namespace telsadex
                 List<string> Message_st_lis = new List<string>(), ErreurCouleur_st_lis = new List<string>();
                 // A field is either missing or checked for format, never both.
                 if (string.IsNullOrEmpty(nom_en.Text) || string.IsNullOrWhiteSpace(nom_en.Text))
-                    Message_st_lis.Add("Veuillez renseigner votre nom.");
+                    Message_st_lis.Add(Message_cl.renseignernom_co);
                 else if (Outils_cl.verifier_nom_prenom_valide(nom_en.Text) == false)
-                { nom_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add("Veuillez renseigner un nom valide (seuls les caractères alphabétiques, l'apostrophe, le point et le tiret sont acceptés)."); }
+                { nom_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add(Message_cl.renseignernomvalide_co); }
 
                 if (string.IsNullOrEmpty(prenom_en.Text) || string.IsNullOrWhiteSpace(prenom_en.Text))
-                    Message_st_lis.Add("Veuillez renseigner votre prénom.");
+                    Message_st_lis.Add(Message_cl.renseignerprenom_co);
                 else if (Outils_cl.verifier_nom_prenom_valide(prenom_en.Text) == false)
-                { prenom_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add("Veuillez renseigner un prénom valide (seuls les caractères alphabétiques, l'apostrophe, le point et le tiret sont acceptés)."); }
+                { prenom_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add(Message_cl.renseignerprenomvalide_co); }
 
                 if (string.IsNullOrEmpty(mobile_en.Text) || string.IsNullOrWhiteSpace(mobile_en.Text))
-                    Message_st_lis.Add("Veuillez renseigner votre numéro de téléphone mobile.");
+                    Message_st_lis.Add(Message_cl.renseignermobile_co);
                 else if (Outils_cl.verifier_telephone_valide(mobile_en.Text.Replace(" ", "")) == false)
-                { mobile_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add("Veuillez renseigner un numéro de téléphone mobile valide (2 formats autorisés : +33600000000 ou 0600000000)."); }
+                { mobile_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add(Message_cl.renseignermobilevalide_co); }
 
                 if (string.IsNullOrEmpty(email_en.Text) || string.IsNullOrWhiteSpace(email_en.Text))
-                    Message_st_lis.Add("Veuillez renseigner votre adresse mail.");
+                    Message_st_lis.Add(Message_cl.renseigneremail_co);
                 else if (Outils_cl.verifier_email_valide(email_en.Text) == false)
-                { email_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add("Veuillez renseigner un email valide."); }
+                { email_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add(Message_cl.renseigneremailvalide_co); }
 
                 if (string.IsNullOrEmpty(nvmotpasse_en.Text) || string.IsNullOrWhiteSpace(nvmotpasse_en.Text))
-                    Message_st_lis.Add("Veuillez renseigner votre mot de passe.");
+                    Message_st_lis.Add(Message_cl.renseignermdp_co);
                 else if (Outils_cl.verifier_motpasse_valide(nvmotpasse_en.Text) == false)
-                { nvmotpasse_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add("Veuillez renseigner un mot de passe contenant minimum 8 caractères dont 2 chiffres."); }
+                { nvmotpasse_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add(Message_cl.renseignermdpvalide_co); }
 
                 // The salon check is made before any field message. It compares against the exact
                 // placeholder text, leading space included.
-                if (Donnees_cl.Current.Salon_obj.ValidationSalon_st == " choisir un salon")
-                { await DisplayAlert("Validation", "Veuillez sélectionner votre salon de coiffure.", "OK"); return; }
+                if (Donnees_cl.Current.Salon_obj.ValidationSalon_st == Salon_cl.choixsalon_co)
+                { await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.selectionnersalon_co, Message_cl.btok_co); return; }
 
                 // One missing field gets its own message. Two or more get a single generic one.
                 if (Message_st_lis.Count == 1)
-                { await DisplayAlert("Validation", Message_st_lis[0], "OK"); Message_st_lis = null; return; }
+                { await DisplayAlert(Message_cl.titrevalidation_co, Message_st_lis[0], Message_cl.btok_co); Message_st_lis = null; return; }
                 else if (Message_st_lis.Count > 1)
-                { await DisplayAlert("Validation", "Veuillez renseigner l'ensemble des champs sous un format valide.", "OK"); Message_st_lis = null; return; }
+                { await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.renseignertouschamps_co, Message_cl.btok_co); Message_st_lis = null; return; }
 
                 // One format error is shown alone. Several are listed one per bullet.
                 if (ErreurCouleur_st_lis.Count == 1)
-                { await DisplayAlert("Validation", ErreurCouleur_st_lis[0], "OK"); ErreurCouleur_st_lis = null; return; }
+                { await DisplayAlert(Message_cl.titrevalidation_co, ErreurCouleur_st_lis[0], Message_cl.btok_co); ErreurCouleur_st_lis = null; return; }
                 else if (ErreurCouleur_st_lis.Count > 1)
                 {
                     string message_st = "";
@@ -458,7 +459,7 @@ namespace telsadex
                         // the leading break, so errors A and B give "- A\r\n\n- B".
                         message_st = message_st + "\r\n\n- " + item;
                     }
-                    await DisplayAlert("Validation", message_st.TrimStart('\r', '\n'), "OK");
+                    await DisplayAlert(Message_cl.titrevalidation_co, message_st.TrimStart('\r', '\n'), Message_cl.btok_co);
                     ErreurCouleur_st_lis = null; return;
                 }
 
@@ -491,7 +492,7 @@ namespace telsadex
 
                 // The success alert appears before the credentials are stored and before
                 // navigation.
-                await DisplayAlert("Enregistrement", "Compte créé avec succès. L'historique de vos rendez-vous et remises sera accessible dès que vous aurez pris votre 1er rdv en ligne et que le salon aura finalisé votre enregistrement.", "OK");
+                await DisplayAlert(Message_cl.titreenregistrement_co, Message_cl.enregistrementsucces_co, Message_cl.btok_co);
 
                 // Si checkbox se souvenir de moi est cochée, sauvegarde les informations de connexion
                 if (sesouvenirdemoienregistrement_ch.IsChecked)
@@ -501,23 +502,23 @@ namespace telsadex
                         Donnees_cl.Current.User_obj.Connexionauto_bo = true;
                         // After registration, the mobile number, not the email, is stored as the
                         // identifier for automatic sign-in.
-                        await SecureStorage.SetAsync("identifiant", mobile_en.Text);
-                        await SecureStorage.SetAsync("motpasse", nvmotpasse_en.Text);
+                        await SecureStorage.SetAsync(User_cl.connexion_auto_identifiant_co, mobile_en.Text);
+                        await SecureStorage.SetAsync(User_cl.connexion_auto_motpasse_co, nvmotpasse_en.Text);
                     }
                     catch (Exception ex)
                     {
                         // A storage failure only warns the user. The account exists and navigation
                         // continues.
                         Chargementencours_bo = false;
-                        await DisplayAlert("Connexion", "L'option \"se souvenir de moi\" n'a pas fonctionné. Si cela persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.sesouvenirdemoi_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                     }
                 }
                 else // sinon, efface les informations individuelles de connexion (compte identifiant & motpasse) si elles existaient
                 {
                     // Clears credentials left from any earlier account on this device.
                     Donnees_cl.Current.User_obj.Connexionauto_bo = false;
-                    SecureStorage.Remove("identifiant");
-                    SecureStorage.Remove("motpasse");
+                    SecureStorage.Remove(User_cl.connexion_auto_identifiant_co);
+                    SecureStorage.Remove(User_cl.connexion_auto_motpasse_co);
                 }
 
                 // Navigue vers Page principale
@@ -528,17 +529,17 @@ namespace telsadex
                 {
                     // Shown only when the returned account has at least one duplicate in the same
                     // salon.
-                    bool reponse_bo = await Application.Current.MainPage.DisplayAlert("Attention", "Pour information, vous avez créé plusieurs comptes dans un même salon.", "En savoir plus...", "Continuer");
+                    bool reponse_bo = await Application.Current.MainPage.DisplayAlert(Message_cl.titreattention_co, Message_cl.doublonssalon_co, Message_cl.btensavoirplus_co, Message_cl.btcontinuer_co);
                     if (reponse_bo)
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new PageWeb("FAQ", null), false);
+                        await Application.Current.MainPage.Navigation.PushAsync(new PageWeb(Message_cl.titrewebfaq_co, null), false);
                     }
                 }
             }
             catch (Exception ex)
             {
                 Chargementencours_bo = false;
-                await DisplayAlert("Enregistrement", "L'enregistrement de votre compte semble ne pas avoir fonctionné correctement." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titreenregistrement_co, Message_cl.enregistrementechec_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 

@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using telsadex.composants;
 using telsadex.outils;
+using telsadex.configuration;
 
 namespace telsadex
 {
@@ -68,7 +69,7 @@ namespace telsadex
             }
             catch (Exception exception_obj)
             {
-                await DisplayAlert("Gestion du compte", "La suppression de votre compte semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), "OK");
+                await DisplayAlert(Message_cl.titreparametrecompte_co, Message_cl.erreursuppcompte_co + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), Message_cl.btok_co);
             }
         }
 
@@ -80,7 +81,7 @@ namespace telsadex
 
             // When Bonjour_st holds the " me connecter" label, nobody is signed in. The check is
             // skipped and the method returns false.
-            if (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter")
+            if (Donnees_cl.Current.User_obj.Bonjour_st != User_cl.connexion_co)
             {
                 try
                 {
@@ -109,7 +110,7 @@ namespace telsadex
                 {
                     // sablier à l'arrêt
                     Chargementencours_bo = false;
-                    await DisplayAlert("Gestion du compte", "La suppression de votre compte semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), "OK");
+                    await DisplayAlert(Message_cl.titreparametrecompte_co, Message_cl.erreursuppcompte_co + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), Message_cl.btok_co);
                 }
             }
 
@@ -127,25 +128,25 @@ namespace telsadex
                 // si l'user a des doublons, alerter pour indiquer de supp les doublons avant
                 if (Donnees_cl.Current.User_obj.Nb_doublons_salon_i > 0)
                 {
-                    resultat_afficher_info_doublon_bo = await DisplayAlert("Attention", "Si vous souhaitez supprimer un compte doublon, l'application ne vous permettra pas de l'identifier. Veuillez consulter la FAQ pour gérer cette suppression.", "En savoir plus...", "Continuer");
+                    resultat_afficher_info_doublon_bo = await DisplayAlert(Message_cl.titreattention_co, Message_cl.suppression_compte_doublon_co, Message_cl.btensavoirplus_co, Message_cl.btcontinuer_co);
                     // True means the user tapped "En savoir plus...". The FAQ opens and the
                     // deletion stops for this call; only "Continuer" goes on to the salon choice.
                     if (resultat_afficher_info_doublon_bo == true)
                     {
                         // afficher la faq des doublons
-                        await Navigation.PushAsync(new PageWeb("FAQ", null), false);
+                        await Navigation.PushAsync(new PageWeb(Message_cl.titrewebfaq_co, null), false);
                     }
                 }
 
                 // afficher les comptes / salons pour choisir le bon si suppression compte
                 if (resultat_afficher_info_doublon_bo == false)
                 {
-                    User_cl.Choix_salon_struct choix_supp_compte_salon_obj = await Donnees_cl.Current.User_obj.Choisir_salon("Choix du salon où supprimer le compte ?");
+                    User_cl.Choix_salon_struct choix_supp_compte_salon_obj = await Donnees_cl.Current.User_obj.Choisir_salon(Message_cl.choixsalon_deluser_co);
                     // The name, a non-zero user id and a salon id are all required. If any is
                     // missing, nothing is deleted and no message is shown.
                     if (choix_supp_compte_salon_obj.userid_nomsalon_st != null && choix_supp_compte_salon_obj.userid_nomsalon_st != "" && choix_supp_compte_salon_obj.userid_i != null && choix_supp_compte_salon_obj.userid_i != 0 && choix_supp_compte_salon_obj.userid_salonid_i_st != null)
                     {
-                        if (await DisplayAlert("Suppression du compte", string.Format("Etes-vous sûr(e) de vouloir supprimer votre compte pour le salon \"{0}\" ? L'ensemble de vos données (coordonnées, rdv, historique, fiches techniques, remises...) sera définitivement supprimé.", choix_supp_compte_salon_obj.userid_nomsalon_st), "Oui", "Non") == true)
+                        if (await DisplayAlert(Message_cl.titresuppressioncompte_co, string.Format(Message_cl.confirmation_deluser_co, choix_supp_compte_salon_obj.userid_nomsalon_st), "Oui", "Non") == true)
                         {
                             // sablier en cours
                             Chargementencours_bo = true;
@@ -178,11 +179,11 @@ namespace telsadex
                                 if (Donnees_cl.Current.User_obj.Users_li == null || Donnees_cl.Current.User_obj.Users_li.Count == 0)
                                 {
                                     // effacer l'user et le salon associé du téléphone
-                                    SecureStorage.Remove("identifiant");
+                                    SecureStorage.Remove(User_cl.connexion_auto_identifiant_co);
                                     // The stored credentials are removed together with the
                                     // in-memory user and salon. Otherwise they would still be kept
                                     // on the device once no account remains.
-                                    SecureStorage.Remove("motpasse");
+                                    SecureStorage.Remove(User_cl.connexion_auto_motpasse_co);
                                     Donnees_cl.Current.User_obj.Effacer_user();
                                     Donnees_cl.Current.Salon_obj.Effacer_salon();
 
@@ -251,7 +252,7 @@ namespace telsadex
                 Chargementencours_bo = false;
                 // The spinner is reset here because an exception can happen between setting
                 // Chargementencours_bo to true and setting it back to false.
-                await DisplayAlert("Gestion du compte", "La suppression de votre compte semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), "OK");
+                await DisplayAlert(Message_cl.titreparametrecompte_co, Message_cl.erreursuppcompte_co + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), Message_cl.btok_co);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using telsadex.configuration;
 
 namespace telsadex
 {
@@ -51,13 +52,13 @@ namespace telsadex
                         // any other value, including null, is treated as a required update and
                         // blocks the page.
                         if (modele.Donnees_cl.Current.Version_appli_obj.Mise_a_jour_st == "mineure" || modele.Donnees_cl.Current.Version_appli_obj.Mise_a_jour_st == "aucune")
-                            ouvrir_page_bl = await modele.Donnees_cl.Current.User_obj.Verifier_si_connecte(Navigation, "Gestion du compte", "Veuillez vous connecter ou vous enregistrer afin de visualiser les informations de votre compte.");
+                            ouvrir_page_bl = await modele.Donnees_cl.Current.User_obj.Verifier_si_connecte(Navigation, Message_cl.titreparametrecompte_co, Message_cl.connexioninfocompte_co);
                         else
                         {
                             if (modele.Donnees_cl.Current.Version_appli_obj.Message_st != null && modele.Donnees_cl.Current.Version_appli_obj.Message_st != "")
-                                await DisplayAlert("Mise à jour", modele.Donnees_cl.Current.Version_appli_obj.Message_st, "OK");
+                                await DisplayAlert(Message_cl.titreversion_co, modele.Donnees_cl.Current.Version_appli_obj.Message_st, Message_cl.btok_co);
                             else
-                                await DisplayAlert("Mise à jour", "La vérification de la mise à jour de l'application semble ne pas avoir fonctionné correctement. Veuillez relancer l'application en vérifiant votre connexion internet, sinon merci de contacter le salon concerné." + outils.Outils_cl.Afficher_exceptionmsg_si_debug("Absence réponse serveur."), "OK");
+                                await DisplayAlert(Message_cl.titreversion_co, Message_cl.erreurverifversionappli_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(Message_cl.absence_reponse_serveur_co), Message_cl.btok_co);
 
                             // A required update always blocks navigation, whichever message was
                             // shown.
@@ -77,7 +78,7 @@ namespace telsadex
 
                 }
             }
-            catch (Exception ex) { await DisplayAlert("Gestion des paramètres", "Impossible d'afficher le paramètre sélectionné. Merci de prévenir le salon si ce dysfonctionnement persiste." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK"); }
+            catch (Exception ex) { await DisplayAlert(Message_cl.titreparametres_co, Message_cl.erreurparametre_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co); }
         }
 
 

@@ -1,5 +1,6 @@
 using telsadex.modele;
 using telsadex.outils;
+using telsadex.configuration;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -39,15 +40,15 @@ namespace telsadex
             
             // Any value other than "rdv_passe", including null, is treated as a future appointment
             // and shows the cancel button.
-            if (typerdv_st == "rdv_passe")
+            if (typerdv_st == Message_cl.accesrdvpasse_co)
             {
-                this.labelnavigationpage_lb.Text = "détail du RDV passé";
+                this.labelnavigationpage_lb.Text = Message_cl.titrepagerdvdetailpasse_co;
 
                 annulerrdv_bt.IsVisible = false;
             }                
             else
             {
-                this.labelnavigationpage_lb.Text = "détail du RDV futur"; 
+                this.labelnavigationpage_lb.Text = Message_cl.titrepagerdvdetailfutur_co; 
                 
                 annulerrdv_bt.IsVisible = true;
             }                
@@ -68,7 +69,7 @@ namespace telsadex
             // efface un rdv déjà pris
             try
             {
-                if (await DisplayAlert("RDV", "Souhaitez-vous annuler le rendez-vous ?", "Oui", "Non") == true)
+                if (await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.annulerrdv_co, "Oui", "Non") == true)
                 {
                     // The hourglass is raised only around the network call; the catch block lowers
                     // it too, because an exception here skips the reset on this line.
@@ -96,7 +97,7 @@ namespace telsadex
                 // after a failure.
                 Chargementencours_bo = false;
 
-                await DisplayAlert("RDV", "Impossible d'annuler le rdv. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), "OK");                
+                await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurannulationrdv_co + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), Message_cl.btok_co);                
             }            
         }
 
@@ -112,8 +113,8 @@ namespace telsadex
         {            
             // The phone number comes from the globally selected salon in Donnees_cl, not from the
             // salon of this appointment.
-            if (Donnees_cl.Current.Salon_obj.Id_i_st == null) { await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK"); await Navigation.PushAsync(new PageSalonsListe(), false); return; }            // attention le false : sur pushasync est très important l'avoir ici, car l'animation double empêche l'affichage sur ios            
-            else if (Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "") { await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK"); return; }
+            if (Donnees_cl.Current.Salon_obj.Id_i_st == null) { await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co); await Navigation.PushAsync(new PageSalonsListe(), false); return; }            // attention le false : sur pushasync est très important l'avoir ici, car l'animation double empêche l'affichage sur ios            
+            else if (Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "") { await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co); return; }
             
             try
             {
@@ -121,15 +122,15 @@ namespace telsadex
             }
             catch (ArgumentNullException cp)
             {
-                await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), "OK");                               
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), Message_cl.btok_co);                               
             }
             catch (FeatureNotSupportedException cp)
             {
-                await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), "OK");                
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), Message_cl.btok_co);                
             }
             catch (Exception cp)
             {
-                await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), "OK");                
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(cp.Message), Message_cl.btok_co);                
             }
         }
 
@@ -137,8 +138,8 @@ namespace telsadex
         {
             // Both footer web buttons share this handler and are told apart by the sender
             // reference; any other sender does nothing.
-            if (sender as Button == pp_rdv_bt) { await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false); return; }
-            else if (sender as Button == localisation_bt){ if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null) { await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK"); await Navigation.PushAsync(new PageSalonsListe(), false); return; } await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false); } // on utilise donc les coordonnées gps du salon choisi par l'utilisateur
+            if (sender as Button == pp_rdv_bt) { await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false); return; }
+            else if (sender as Button == localisation_bt){ if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null) { await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co); await Navigation.PushAsync(new PageSalonsListe(), false); return; } await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false); } // on utilise donc les coordonnées gps du salon choisi par l'utilisateur
         }
     }
 }

@@ -1,4 +1,5 @@
 using telsadex.modele;
+using telsadex.configuration;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -22,7 +23,7 @@ namespace telsadex
             // null or 0 is treated as not signed in.
             if(Donnees_cl.Current.User_obj == null || Donnees_cl.Current.User_obj.Useridselect_i == null || Donnees_cl.Current.User_obj.Useridselect_i== 0)
             {
-                await DisplayAlert("Connexion", "Veuillez vous connecter ou vous enregistrer afin de visualiser la liste de vos rendez-vous.", "OK");
+                await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionlisterdv_co, Message_cl.btok_co);
                 // The alert is awaited first, so the sign-in page opens only after the client
                 // dismisses it.
                 await Navigation.PushAsync(new PageConnexion(), false);
@@ -33,11 +34,11 @@ namespace telsadex
                 // opens the same list; a sender matching neither pair does nothing.
                 if ((sender as Button) == rdvpasse_bt || (sender as ImageButton) == rdvpasse_imbt)
                 {
-                    await Navigation.PushAsync(new PageRdvListe("rdv_passe"), false);
+                    await Navigation.PushAsync(new PageRdvListe(Message_cl.accesrdvpasse_co), false);
                 }
                 else if ((sender as Button) == rdvfutur_bt || (sender as ImageButton) == rdvfutur_imbt)
                 {
-                    await Navigation.PushAsync(new PageRdvListe("rdv_futur"), false);
+                    await Navigation.PushAsync(new PageRdvListe(Message_cl.accesrdvfutur_co), false);
                 }
             }
 
@@ -57,12 +58,12 @@ namespace telsadex
              */
             if (Donnees_cl.Current.Salon_obj.Id_i_st == null)
             {
-                await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
                 await Navigation.PushAsync(new PageSalonsListe(), false);
             }
             else if (Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "")
             {
-                await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co);
             }
             else
             {
@@ -72,17 +73,17 @@ namespace telsadex
                 }
                 catch (ArgumentNullException ex)
                 {
-                    await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 }
                 catch (FeatureNotSupportedException ex)
                 {
                     // Feature not supported on device
-                    await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 }
                 catch (Exception ex)
                 {
                     // Other error has occurred.
-                    await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 }
             }
         }
@@ -98,7 +99,7 @@ namespace telsadex
             if (((Button)sender) == pp_rdv_bt)
             {
                 // Booking is not tied to a salon, so none is passed.
-                await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false);
+                await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false);
             }
             else if (((Button)sender) == localisation_bt)
             {
@@ -106,12 +107,12 @@ namespace telsadex
                 // one instead of failing.
                 if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                 {
-                    await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK");
+                    await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageSalonsListe(), false);
                 }
                 else
                 {
-                    await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false);
+                    await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false);
                 }
             }
         }

@@ -8,6 +8,7 @@ using Xamarin.Essentials;
 using telsadex.concepteur;
 using telsadex.modele;
 using telsadex.outils;
+using telsadex.configuration;
 
 namespace telsadex
 {
@@ -55,13 +56,13 @@ namespace telsadex
             typerdv_st = rdvpassefutur_st;
 
             // Titre de la page
-            if (typerdv_st == "rdv_passe")
+            if (typerdv_st == Message_cl.accesrdvpasse_co)
             {
-                labelnavigationpage_lb.Text = "RDV passés dans mon salon";
+                labelnavigationpage_lb.Text = Message_cl.titrepagerdvlistepasse_co;
             }
             else
             {
-                labelnavigationpage_lb.Text = "RDV futurs dans mon salon";
+                labelnavigationpage_lb.Text = Message_cl.titrepagerdvlistefutur_co;
             }
 
             // Afficher la liste des rdv
@@ -79,7 +80,7 @@ namespace telsadex
             // Vérifier si il y a un user en cours
             if (Donnees_cl.Current.User_obj == null || Donnees_cl.Current.User_obj.Useridselect_i == null || Donnees_cl.Current.User_obj.Useridselect_i == 0)
             {
-                await DisplayAlert("Connexion", "Veuillez vous connecter ou vous enregistrer afin de visualiser la liste de vos rendez-vous.", "OK");
+                await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionlisterdv_co, Message_cl.btok_co);
                 // Without a selected user the list is never fetched; the login page is pushed on
                 // top of this page, which stays empty underneath.
                 await Navigation.PushAsync(new PageConnexion(), false);
@@ -107,7 +108,7 @@ namespace telsadex
                 // Si reponse_rdv_obj est null, c'est que la cnx au serveur n'a pas fonctionné
                 if (reponse_rdv_obj == null)
                 {
-                    await DisplayAlert("RDV", "Impossible de récupérer la liste des rdv. Veuillez vérifier votre connexion internet.", "OK");
+                    await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurrecuplisterdvpbnet_co, Message_cl.btok_co);
                     // When the fetch fails the page pops itself, so the user never sees an empty
                     // list.
                     await Navigation.PopAsync(false);  // retour à la page précédente
@@ -121,15 +122,15 @@ namespace telsadex
                     // technical detail only appears through Afficher_exceptionmsg_si_debug.
                     if (reponse_rdv_obj.Error_st != null && reponse_rdv_obj.Error_st != "")
                     {
-                        await DisplayAlert("RDV", reponse_rdv_obj.Error_st, "OK");
+                        await DisplayAlert(Message_cl.titrehistorique_co, reponse_rdv_obj.Error_st, Message_cl.btok_co);
                     }
                     else if (reponse_rdv_obj.Message_st != null && reponse_rdv_obj.Message_st != "")
                     {
-                        await DisplayAlert("RDV", "Impossible de récupérer la liste des rdv." + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_rdv_obj.Delstatus_st + " (" + reponse_rdv_obj.Message_st + ")"), "OK");
+                        await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurrecuplisterdv_co + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_rdv_obj.Delstatus_st + " (" + reponse_rdv_obj.Message_st + ")"), Message_cl.btok_co);
                     }
                     else
                     {
-                        await DisplayAlert("RDV", "Impossible de récupérer la liste des rdv." + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_rdv_obj.Delstatus_st), "OK");
+                        await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurrecuplisterdv_co + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_rdv_obj.Delstatus_st), Message_cl.btok_co);
                     }
 
                     await Navigation.PopAsync(false);
@@ -140,7 +141,7 @@ namespace telsadex
                 else if (await Mise_a_jour_liste_rdv(reponse_rdv_obj) == true)
                 {
                     // Selon le type, on récupère le bon rdv
-                    if (typerdv_st == "rdv_passe")
+                    if (typerdv_st == Message_cl.accesrdvpasse_co)
                     {
                         // On récupère uniquement les rdv passés
                         Rdvs_obscol = new ObservableCollection<Rdv_cl>(from Rdv_cl rdv in _rdvs_obscol where rdv.DateHeure_dt < DateTime.Now orderby rdv.DateHeure_dt descending select rdv);
@@ -149,12 +150,12 @@ namespace telsadex
                         // empty page.
                         if (Rdvs_obscol.Count == 0)
                         {
-                            await DisplayAlert("RDV", "L'historique de vos rendez-vous sera accessible dès que vous aurez pris votre 1er rdv en ligne et que le salon aura finalisé votre enregistrement.", "OK");
+                            await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.aucunrdvpasse_co, Message_cl.btok_co);
                             await Navigation.PopAsync(false);
                             return;   // Arrêt de la fonction
                         }
                     }
-                    else if (typerdv_st == "rdv_futur")
+                    else if (typerdv_st == Message_cl.accesrdvfutur_co)
                     {
                         // On récupère uniquement les rdv futurs
                         Rdvs_obscol = new ObservableCollection<Rdv_cl>(from Rdv_cl rdv in _rdvs_obscol where rdv.DateHeure_dt >= DateTime.Now orderby rdv.DateHeure_dt descending select rdv);
@@ -162,7 +163,7 @@ namespace telsadex
                         // Message si aucun rdv récupéré dans la liste
                         if (Rdvs_obscol.Count == 0)
                         {
-                            await DisplayAlert("RDV", "Aucun rdv futur enregistré pour ce compte. S'il s'agit d'une 1ère inscription, celui ci sera disponible dès que le salon aura finalisé votre enregistrement.", "OK");
+                            await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.aucunrdvfutur_co, Message_cl.btok_co);
                             await Navigation.PopAsync(false);
                             return;   // Arrêt de la fonction
                         }
@@ -176,7 +177,7 @@ namespace telsadex
                 // happens.
                 Chargementencours_bo = false;  // on signale que le chargement est terminé (pour l'affichage du logo sablier)
 
-                await DisplayAlert("RDV", "Impossible de récupérer la liste des rdv. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurrecuplisterdvpbnet_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -232,7 +233,7 @@ namespace telsadex
             {
                 // Rendezvous added before the failure stay in Rdvs_obscol; the caller then skips
                 // filtering, so that partial list stays on screen.
-                await DisplayAlert("RDV", "Impossible de mettre à jour la liste des rdv." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurmajlisterdv_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 
                 // Retour
                 return false;
@@ -264,7 +265,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("RDV", "Impossible d'afficher le détail du rdv. Si le problème persiste, merci de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titrehistorique_co, Message_cl.erreurrecuprdvdetail_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -284,14 +285,14 @@ namespace telsadex
             // Si le numéro de téléphone du salon n'est pas chargé, on l'indique à l'utilisateur qu'il doit d'abord choisir un salon
             if (Donnees_cl.Current.Salon_obj.Id_i_st == null)
             {
-                await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
                 await Navigation.PushAsync(new PageSalonsListe(), false);
             }
 
             // Si le numéro de téléphone du salon est vierge, on l'indique à l'utilisateur
             else if (Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "")
             {
-                await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co);
             }
 
             else
@@ -304,17 +305,17 @@ namespace telsadex
                 }
                 catch (ArgumentNullException ex)
                 {
-                    await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 }
                 catch (FeatureNotSupportedException ex)
                 {
                     // Feature not supported on device
-                    await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 }
                 catch (Exception ex)
                 {
                     // Other error 
-                    await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 }
 
             }
@@ -330,7 +331,7 @@ namespace telsadex
             if (sender as Button == pp_rdv_bt)
             {
                 // Booking passes no salon, so it is available even when no salon is selected.
-                await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false);
+                await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false);
             }
 
             // Page localisation
@@ -338,12 +339,12 @@ namespace telsadex
             {
                 if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                 {
-                    await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK");
+                    await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageSalonsListe(), false);
                 }
                 else
                 {
-                    await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false);
+                    await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false);
                 }
             }
         }

@@ -7,6 +7,7 @@ using telsadex.modele;
 using telsadex.concepteur;
 using telsadex.outils.barcode128;
 using telsadex.outils;
+using telsadex.configuration;
 using Xamarin.Essentials;
 using System.Collections.ObjectModel;
 
@@ -53,7 +54,7 @@ namespace telsadex
                  || (Donnees_cl.Current.User_obj.Useridselect_i == null)
                  || (Donnees_cl.Current.User_obj.Useridselect_i == 0)  )
             {
-                    await DisplayAlert("Connexion", "Veuillez vous connecter ou vous enregistrer afin de visualiser la liste de vos remises.", "OK");
+                    await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionlisteremises_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageConnexion(), false);
             }
             else
@@ -91,9 +92,9 @@ namespace telsadex
 	                    	{
                                 Chargementencours_bo = false;
 								await DisplayAlert
-										("Mes remises",
+										(Message_cl.titreremises_co,
 									     reponse_remises_obj.Error_st, 
-									     "OK");
+									     Message_cl.btok_co);
 			                    await Navigation.PopAsync(false);	                    		
 	                    	}
 	                    	else
@@ -104,27 +105,27 @@ namespace telsadex
 	                    		     && (reponse_remises_obj.Message_st != "")  )
 	                    		{
 									await DisplayAlert
-										("Mes remises",
+										(Message_cl.titreremises_co,
 										 "Impossible de récupérer les remises. "
 										+ "Veuillez vérifier votre connexion internet, "
 										+ "sinon merci de contacter le salon."
 										+ Outils_cl.Afficher_exceptionmsg_si_debug
 											(reponse_remises_obj.Delstatus_st + " (" 
 											+ reponse_remises_obj.Message_st + ")"),
-									     "OK");
+									     Message_cl.btok_co);
 			                    	await Navigation.PopAsync(false);	
 	                    		}
 	                    		else
 	                    		{
                                     Chargementencours_bo = false;
 									await DisplayAlert
-										("Mes remises",
+										(Message_cl.titreremises_co,
 										 "Impossible de récupérer les remises. "
 										+ "Veuillez vérifier votre connexion internet, "
 										+ "sinon merci de contacter le salon."
 										+ Outils_cl.Afficher_exceptionmsg_si_debug
 											(reponse_remises_obj.Delstatus_st),
-									     "OK");
+									     Message_cl.btok_co);
 			                    	await Navigation.PopAsync(false);	                    			
 	                    		}
 	                    	}
@@ -155,10 +156,10 @@ namespace telsadex
 	                            if (Remises_obscol.Count == 0)
 	                            {
 				                    await DisplayAlert
-										("Mes remises",
+										(Message_cl.titreremises_co,
 									     "Vos remises fidélités apparaîtront "
 									    + "au prochain encaissement.", 
-									     "OK");
+									     Message_cl.btok_co);
 				                    await Navigation.PopAsync(false);
 	                            }
 	                            else
@@ -172,12 +173,12 @@ namespace telsadex
                 catch (Exception ex)
                 {
                     Chargementencours_bo = false;
-                    await DisplayAlert("Mes remises", 
+                    await DisplayAlert(Message_cl.titreremises_co, 
 							"Impossible de récupérer les remises. "
 							+ "Veuillez vérifier votre connexion internet, sinon merci "
 							+ "de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug
 							(ex.Message),
-			                "OK");
+			                Message_cl.btok_co);
 			        await Navigation.PopAsync(false);
                 }
             }
@@ -241,10 +242,10 @@ namespace telsadex
 			}
 			catch (Exception ex)
 			{
-                await DisplayAlert("Mes remises", 
-					"Impossible de mettre à jour la liste des remises."
+                await DisplayAlert(Message_cl.titreremises_co, 
+					Message_cl.erreurmajremises_co
 					+ Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
-	                "OK");
+	                Message_cl.btok_co);
 	            return false;
 			}
 		}
@@ -264,20 +265,20 @@ namespace telsadex
 	        // unset id sends the user to the salon list.
 	        if (Donnees_cl.Current.Salon_obj.Id_i_st == null)
 	        {
-	            await DisplayAlert("Appel téléphonique",
+	            await DisplayAlert(Message_cl.titreappelsalon_co,
 						   "Veuillez sélectionner un salon avant "
 						 + "d'accéder à son numéro de téléphone.",
-				           "OK");
+				           Message_cl.btok_co);
 				await Navigation.PushAsync(new PageSalonsListe(), false);
 	        }
 	        else if (Donnees_cl.Current.Salon_obj.Tel_st == null
 	              || Donnees_cl.Current.Salon_obj.Tel_st == "")
             {
-	            await DisplayAlert("Appel téléphonique",
+	            await DisplayAlert(Message_cl.titreappelsalon_co,
 						"Le numéro de téléphone du salon n'a pas encore "
 					  + "été enregistré au dossier. Si cette information manquante "
 					  + "persiste, merci de prévenir le salon.",
-				        "OK");
+				        Message_cl.btok_co);
 	        }
 	        else
 	        {
@@ -290,26 +291,26 @@ namespace telsadex
 	            }
 	            catch (ArgumentNullException ex)
 	            {
-	                await DisplayAlert("Appel téléphonique",
+	                await DisplayAlert(Message_cl.titreappelsalon_co,
 							"Le numéro de téléphone du salon n'a pas encore "
 							+ "été enregistré au dossier. Si cette information manquante "
 							+ "persiste, merci de prévenir le salon." 
 							+ Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
-						    "OK");
+						    Message_cl.btok_co);
 	            }
 	            catch (FeatureNotSupportedException ex)
 	            {
-	                await DisplayAlert("Appel téléphonique",
-							"Appel impossible : fonctionnalité non supportée." 
+	                await DisplayAlert(Message_cl.titreappelsalon_co,
+							Message_cl.fcttelnonsupporte_co 
 							+ Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
-						    "OK");
+						    Message_cl.btok_co);
 	            }
 	            catch (Exception ex)
 	            {
-	                await DisplayAlert("Appel téléphonique",
+	                await DisplayAlert(Message_cl.titreappelsalon_co,
 							"Appel impossible : merci de prévenir le salon "
 						  + "si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
-						    "OK");
+						    Message_cl.btok_co);
 	            }
 	        }
 	    }
@@ -322,19 +323,19 @@ namespace telsadex
             // sender with the named buttons.
             if ((sender as Button) == pp_rdv_bt)
             {
-                await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false);
+                await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false);
             }
             else if ((sender as Button) == localisation_bt)
             {
                 if (Donnees_cl.Current.Salon_obj == null
                     || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                 {
-                    await DisplayAlert("Page web","Veuillez sélectionner un salon avant d'accéder à sa localisation.","OK");
+                    await DisplayAlert(Message_cl.titrepageweb_co,Message_cl.localisationaucunsalonselect_co,Message_cl.btok_co);
                     await Navigation.PushAsync(new PageSalonsListe(), false);
                 }
                 else
                 {
-                    await Navigation.PushAsync(new PageWeb("Localisation du salon", Donnees_cl.Current.Salon_obj), false);
+                    await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj), false);
                 }
             }
         }
@@ -362,15 +363,15 @@ namespace telsadex
                                + "en réservant un rdv sur www.reservation-salon.example "
                                + "(offre non cumulable). A bientôt. "
                                + Donnees_cl.Current.User_obj.Prenom_st + " " + Donnees_cl.Current.User_obj.Nom_st + ".",
-                        Title = "Ticket remise TelsaDex"
+                        Title = Message_cl.titreenvoiticket_co
                     });
                 }
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Mes remises","Impossible d'envoyer le ticket à un proche."
+                await DisplayAlert(Message_cl.titreremises_co,"Impossible d'envoyer le ticket à un proche."
                                                  +" Si cela persiste, merci de prévenir le salon."
-                                                  + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),"OK");
+                                                  + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),Message_cl.btok_co);
             }        
         }
     }

@@ -1,6 +1,7 @@
 using telsadex.concepteur;
 using telsadex.modele;
 using telsadex.outils;
+using telsadex.configuration;
 
 using System;
 using System.Collections.ObjectModel;
@@ -136,7 +137,7 @@ namespace telsadex
             try
             {
                 //on teste le statut de connexion de l'utilisateur
-                if (Donnees_cl.Current.User_obj.Bonjour_st== " me connecter")
+                if (Donnees_cl.Current.User_obj.Bonjour_st== User_cl.connexion_co)
                     Userconnecte_bo =false;
                 else
                     Userconnecte_bo = true;
@@ -166,7 +167,7 @@ namespace telsadex
                 {
                     //je switch la donnée du modèle depuis la donnée qui remonte de l'API et charge le flux dans le modèle directement, on doit ajouter les salons ensuite
                     //si user connecté
-                    if (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter")
+                    if (Donnees_cl.Current.User_obj.Bonjour_st != User_cl.connexion_co)
                     {
                         // The salons are appended to the current collection without clearing it
                         // first. The sort below only runs when the update reports success.
@@ -217,7 +218,7 @@ namespace telsadex
                 // The loading flag is reset here as well, otherwise an exception thrown during the
                 // API call would leave the indicator spinning over the page.
                 Chargementencours_bo = false;
-                await DisplayAlert("Liste des salons de coiffure", "Impossible de récupérer la liste des salons. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurrecuplistesalonspbnet_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -256,7 +257,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Liste des salons de coiffure", "Impossible de mettre à jour la liste de vos salons." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurmajlistemessalons_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 return false;
             }
         }
@@ -285,7 +286,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Liste des salons de coiffure", "Impossible de mettre à jour la liste des salons." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurmajlistesalons_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                 return false;
             }
         }
@@ -305,7 +306,7 @@ namespace telsadex
                 if ((e.NewTextValue == null) || (e.NewTextValue == ""))
                 {
                     //on nettoie la liste
-                    if (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter")
+                    if (Donnees_cl.Current.User_obj.Bonjour_st != User_cl.connexion_co)
                         listemessalons_lv.SelectedItem = null;
                     listesalons_lv.SelectedItem = null;
                 }
@@ -314,7 +315,7 @@ namespace telsadex
                 string recherche_normalise_st = e.NewTextValue?.ToLowerInvariant() ?? "";
                 // Signed-out users have no "my salons" list, so only the network list is filtered
                 // for them.
-                if (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter")
+                if (Donnees_cl.Current.User_obj.Bonjour_st != User_cl.connexion_co)
                 {
                     // Filtering always starts from the backing field, which holds the full sorted
                     // list, so results never narrow cumulatively. An empty search text matches
@@ -330,7 +331,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert("Liste des salons de coiffure", "Recherche impossible. Veuillez vérifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurrecherchesalonpbnet_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -340,7 +341,7 @@ namespace telsadex
         private void Select_voir_detail_salon(object sender, SelectedItemChangedEventArgs e)
         {
             //il faut tester l'état de la listview pour éviter une boucle sans fin quand ter cherche à désélectionner les autres éléments non liés à celui sur lquel l'utilisateur a cliqué
-            if ((!_selectlistitemencours_bo) && (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter"))
+            if ((!_selectlistitemencours_bo) && (Donnees_cl.Current.User_obj.Bonjour_st != User_cl.connexion_co))
             {
                 // Clearing SelectedItem on the other list raises ItemSelected again on that list.
                 // The flag makes that nested call do nothing, which keeps a selection in only one
@@ -376,14 +377,14 @@ namespace telsadex
             {
                 //on vérifie d'abord qu'un salon a bien été sélectionné
                 if ((listemessalons_lv.SelectedItem == null) && (listesalons_lv.SelectedItem == null))
-                    await DisplayAlert("Liste des salons de coiffure", "Veuillez au préalable sélectionner dans la liste un salon de coiffure.", "OK");
+                    await DisplayAlert(Message_cl.titresalons_co, Message_cl.selectsalon_co, Message_cl.btok_co);
                 else
                 {
                     //on demande confirmation si on change de salon
                     bool valide_selection_salon_bo = true;
                     // Signed-out users skip both the account refresh and the confirmation, and go
                     // straight to switching the global salon.
-                    if (Donnees_cl.Current.User_obj.Bonjour_st != " me connecter")
+                    if (Donnees_cl.Current.User_obj.Bonjour_st != User_cl.connexion_co)
                     {
                         // A salon picked in the "my salons" list refreshes the user info only.
                         // Donnees_cl.Current.Salon_obj is replaced only for a selection in the
@@ -414,7 +415,7 @@ namespace telsadex
                         else if ((listesalons_lv.SelectedItem != null) && ((listesalons_lv.SelectedItem as Salon_cl).Nom_st != Donnees_cl.Current.Salon_obj.Nom_st))
                         {
                             //si l'utilisateur veut se connecter sur un salon extérieur, on lui demande le changement de compte
-                            valide_selection_salon_bo = await DisplayAlert("Liste des salons de coiffure", $"Le salon \"{Donnees_cl.Current.Salon_obj.Nom_st}\" est rattaché à votre compte actuel : Souhaitez-vous vous déconnecter pour pouvoir accèder au salon \"{(listesalons_lv.SelectedItem as Salon_cl).Nom_st}\" ?", "OK", "Annuler");
+                            valide_selection_salon_bo = await DisplayAlert(Message_cl.titresalons_co, $"Le salon \"{Donnees_cl.Current.Salon_obj.Nom_st}\" est rattaché à votre compte actuel : Souhaitez-vous vous déconnecter pour pouvoir accèder au salon \"{(listesalons_lv.SelectedItem as Salon_cl).Nom_st}\" ?", Message_cl.btok_co, Message_cl.btannuler_co);
 
                             //on efface les infos de compte si confirmation
                             if (valide_selection_salon_bo)
@@ -440,7 +441,7 @@ namespace telsadex
                 // Reset the indicator here so a failure during Recuperer_info_user does not leave
                 // the page blocked.
                 Chargementencours_bo = false;
-                await DisplayAlert("Liste des salons de coiffure", "Le changement de salon semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon concerné." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                await DisplayAlert(Message_cl.titresalons_co, Message_cl.erreurmajsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
             }
         }
 
@@ -460,7 +461,7 @@ namespace telsadex
         {
             //on vérifie d'abord qu'un salon a bien été choisi dans la liste car dabs le cas contraire, le clic sur le bouton va planter l'application
             if ((listemessalons_lv.SelectedItem == null) && (listesalons_lv.SelectedItem == null))
-                await DisplayAlert("Appel téléphonique", $"Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
             else
             {
                 //je copie le salon dans une var locale car l'utilisation du message "Launch" risque de modifier indirectement l'objet du modèle
@@ -476,7 +477,7 @@ namespace telsadex
                 // otherwise raise ArgumentNullException (caught separately below).
                 if (((salon_obj as Salon_cl).Tel_st == null) || ((salon_obj as Salon_cl).Tel_st == ""))
                 {
-                    await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co);
                     salon_obj = null;
                 }
                 else
@@ -488,19 +489,19 @@ namespace telsadex
                     }
                     catch (System.ArgumentNullException ex)
                     {
-                        await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                         salon_obj = null;
                     }
                     catch (FeatureNotSupportedException ex)
                     {
                         // Phone Dialer is not supported on this device.
-                        await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
 
                     }
                     catch (Exception ex)
                     {
                         // Other error has occurred.
-                        await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), "OK");
+                        await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message), Message_cl.btok_co);
                         salon_obj = null;
                     }
                 }
@@ -518,13 +519,13 @@ namespace telsadex
             {
                 // Booking opens without a salon, since null is passed. Pages are pushed with
                 // animation disabled.
-                await Navigation.PushAsync(new PageWeb("Prendre RDV", null), false);
+                await Navigation.PushAsync(new PageWeb(Message_cl.titrewebrdv_co, null), false);
             }
             else if ((sender as Button) == localisation_bt)
             {
                 //on vérifie d'abord qu'un salon a bien été choisi dans la liste car dabs le cas contraire, le clic sur le bouton va planter l'application
                 if ((listemessalons_lv.SelectedItem == null) && (listesalons_lv.SelectedItem == null))
-                    await DisplayAlert("Page web", $"Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK");
+                    await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co);
                 else
                 {
                     //je copie le salon dans une var locale car l'utilisation du message "Launch" risque de modifier indirectement l'objet du modèle
@@ -538,7 +539,7 @@ namespace telsadex
 
                     // The selected list item is passed to PageWeb as is, with no duplicate taken
                     // here.
-                    await Navigation.PushAsync(new PageWeb("Localisation du salon", salon_obj as Salon_cl), false);
+                    await Navigation.PushAsync(new PageWeb(Message_cl.titreweblocalisation_co, salon_obj as Salon_cl), false);
                 }
             }
         }

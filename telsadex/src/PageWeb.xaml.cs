@@ -2,6 +2,7 @@ using telsadex.composants;
 using telsadex.concepteur;
 using telsadex.modele;
 using telsadex.outils;
+using telsadex.configuration;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
@@ -36,14 +37,14 @@ namespace telsadex
         /// </summary>
         private async void Affiche_page_web(string titre_st, Salon_cl salon_obj = null)
         {
-            if (titre_st == "Prendre RDV")
+            if (titre_st == Message_cl.titrewebrdv_co)
             {
                 // Because && binds tighter than ||, this requires a logged-in user with a
                 // non-null, non-zero Useridselect_i and a current salon with an Id_i_st before the
                 // booking key is requested.
                 if (Donnees_cl.Current.User_obj == null || (Donnees_cl.Current.User_obj != null && Donnees_cl.Current.User_obj.Useridselect_i == null || (Donnees_cl.Current.User_obj != null && Donnees_cl.Current.User_obj.Useridselect_i == 0) || Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null))
                 {
-                    await DisplayAlert("Connexion", "Veuillez vous connecter ou vous enregistrer afin d'identifier votre salon pour la prise de rendez-vous.", "OK");
+                    await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.connexionrdvsalon_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageConnexion(), false);
                 }
                 else
@@ -58,7 +59,7 @@ namespace telsadex
                         Chargementencours_bo = false;
                         if (reponse_obj == null)
                         {
-                            await DisplayAlert("Prendre RDV", "Impossible de r\u00e9cup\u00e9rer la cl\u00e9 rdv. Veuillez v\u00e9rifier votre connexion internet.", "OK");
+                            await DisplayAlert(Message_cl.titrerdv_co, Message_cl.erreurrecupclerdvpbnet_co, Message_cl.btok_co);
                         }
                         else if (!reponse_obj.Success_bo)
                         {
@@ -67,15 +68,15 @@ namespace telsadex
                             // after a generic line.
                             if (reponse_obj.Error_st != null && reponse_obj.Error_st != "")
                             {
-                                await DisplayAlert("Prendre RDV", reponse_obj.Error_st, "OK");
+                                await DisplayAlert(Message_cl.titrerdv_co, reponse_obj.Error_st, Message_cl.btok_co);
                             }
                             else if (reponse_obj.Message_st != null && reponse_obj.Message_st != "")
                             {
-                                await DisplayAlert("Prendre RDV", "Impossible de r\u00e9cup\u00e9rer la cl\u00e9 rdv." + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_obj.Delstatus_st + " (" + reponse_obj.Message_st + ")"), "OK");
+                                await DisplayAlert(Message_cl.titrerdv_co, Message_cl.erreurrecupclerdv_co + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_obj.Delstatus_st + " (" + reponse_obj.Message_st + ")"), Message_cl.btok_co);
                             }
                             else
                             {
-                                await DisplayAlert("Prendre RDV", "Impossible de r\u00e9cup\u00e9rer la cl\u00e9 rdv." + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_obj.Delstatus_st), "OK");
+                                await DisplayAlert(Message_cl.titrerdv_co, Message_cl.erreurrecupclerdv_co + Outils_cl.Afficher_exceptionmsg_si_debug(reponse_obj.Delstatus_st), Message_cl.btok_co);
                             }
                         }
                         else
@@ -91,25 +92,25 @@ namespace telsadex
                         // Clears the spinner in case the exception was thrown between setting it
                         // true and false.
                         Chargementencours_bo = false;
-                        await DisplayAlert("Prendre RDV", "Impossible de r\u00e9cup\u00e9rer la cl\u00e9 rdv. Veuillez v\u00e9rifier votre connexion internet." + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), "OK");
+                        await DisplayAlert(Message_cl.titrerdv_co, Message_cl.erreurrecupclerdvpbnet_co + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), Message_cl.btok_co);
                     }
                 }
             }
-            else if (titre_st == "Actus")
+            else if (titre_st == Message_cl.titrewebactus_co)
             {
                 my_navigateur_web.Source = "https://www.salon-site.example/actualites-coiffure-salon";
             }
-            else if (titre_st == "Facebook")
+            else if (titre_st == Message_cl.titrewebfacebook_co)
             {
                 // Facebook uses the globally selected salon, not the salon_obj argument.
                 if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
                 {
-                    await DisplayAlert("Connexion", "Veuillez sélectionner un salon avant d'accéder à sa page facebook.", "OK");
+                    await DisplayAlert(Message_cl.titreconnexion_co, Message_cl.facebookaucunsalonselect_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageSalonsListe(), false);
                 }
                 else if (Donnees_cl.Current.Salon_obj.Facebook_st == null || Donnees_cl.Current.Salon_obj.Facebook_st == "")
                 {
-                    await DisplayAlert("Page Facebook", "La page Facebook de votre salon est en cours de construction...", "OK");
+                    await DisplayAlert(Message_cl.titrefacebook_co, Message_cl.facebookconstruction_co, Message_cl.btok_co);
                     await Navigation.PopAsync(false);
                 }
                 else
@@ -121,17 +122,17 @@ namespace telsadex
                     catch { }
                 }
             }
-            else if (titre_st == "Votre avis")
+            else if (titre_st == Message_cl.titrewebavis_co)
             {
                 my_navigateur_web.Source = "https://www.salon-site.example/contact";
             }
-            else if (titre_st == "Localisation du salon")
+            else if (titre_st == Message_cl.titreweblocalisation_co)
             {
                 // Location uses the salon_obj argument; the footer button passes the current
                 // global salon.
                 if (salon_obj == null || salon_obj.Id_i_st == null)
                 {
-                    await DisplayAlert("Page web", "Veuillez sélectionner un salon avant d'accéder à sa localisation.", "OK");
+                    await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.localisationaucunsalonselect_co, Message_cl.btok_co);
                     await Navigation.PushAsync(new PageSalonsListe(), false);
                 }
                 else
@@ -143,13 +144,13 @@ namespace telsadex
                     my_navigateur_web.Source = Outils_cl.Supprimer_accent("https://www.google.fr/maps/place/" + salon_obj.Adresse_st?.Replace(" ", "+") + "+" + salon_obj.Cp_st?.Replace(" ", "+") + "+" + salon_obj.Ville_st?.Replace(" ", "+"));
                 }
             }
-            else if (titre_st == "FAQ")
+            else if (titre_st == Message_cl.titrewebfaq_co)
             {
                  my_navigateur_web.Source = "https://www.salon-site.example/application-mobile-coiffeur/";
             }
             else
             {
-                await DisplayAlert("Page web", "Cette page web est introuvable. Merci d'en informer le salon.", "OK");
+                await DisplayAlert(Message_cl.titrepageweb_co, Message_cl.pagewebinconnue_co, Message_cl.btok_co);
                 await Navigation.PopAsync(false);
             }
         }
@@ -214,12 +215,12 @@ namespace telsadex
         {
             if (Donnees_cl.Current.Salon_obj == null || Donnees_cl.Current.Salon_obj.Id_i_st == null)
             {
-                await DisplayAlert("Appel téléphonique", "Veuillez sélectionner un salon avant d'accéder à son numéro de téléphone.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.telaucunsalonselect_co, Message_cl.btok_co);
                 await Navigation.PushAsync(new PageSalonsListe(), false);
             }
             else if (Donnees_cl.Current.Salon_obj.Tel_st == null || Donnees_cl.Current.Salon_obj.Tel_st == "")
             {
-                await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon.", "OK");
+                await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co, Message_cl.btok_co);
             }
             else
             {               
@@ -231,15 +232,15 @@ namespace telsadex
                 }
                 catch (ArgumentNullException argumentNullException_obj)
                 {
-                    await DisplayAlert("Appel téléphonique", "Le numéro de téléphone du salon n'a pas encore été enregistré au dossier. Si cette information manquante persiste, merci de prévenir le salon." + Outils_cl.Afficher_exceptionmsg_si_debug(argumentNullException_obj.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.aucuntelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(argumentNullException_obj.Message), Message_cl.btok_co);
                 }
                 catch (FeatureNotSupportedException featureNotSupportedException_obj)
                 {
-                    await DisplayAlert("Appel téléphonique", "Appel impossible : fonctionnalité non supportée." + Outils_cl.Afficher_exceptionmsg_si_debug(featureNotSupportedException_obj.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.fcttelnonsupporte_co + Outils_cl.Afficher_exceptionmsg_si_debug(featureNotSupportedException_obj.Message), Message_cl.btok_co);
                 }
                 catch (Exception exception_obj)
                 {
-                    await DisplayAlert("Appel téléphonique", "Appel impossible : merci de prévenir le salon si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), "OK");
+                    await DisplayAlert(Message_cl.titreappelsalon_co, Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(exception_obj.Message), Message_cl.btok_co);
                 }
             }
         }
@@ -253,13 +254,13 @@ namespace telsadex
         {
             if ((sender as Button) == pp_rdv_bt)
             {
-                labelnavigationpage_lb.Text = "Prendre RDV";
-                Affiche_page_web("Prendre RDV");
+                labelnavigationpage_lb.Text = Message_cl.titrewebrdv_co;
+                Affiche_page_web(Message_cl.titrewebrdv_co);
             }
             else if ((sender as Button) == localisation_bt)
             {
-                labelnavigationpage_lb.Text = "Localisation du salon";
-                Affiche_page_web("Localisation du salon", Donnees_cl.Current.Salon_obj);
+                labelnavigationpage_lb.Text = Message_cl.titreweblocalisation_co;
+                Affiche_page_web(Message_cl.titreweblocalisation_co, Donnees_cl.Current.Salon_obj);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using telsadex.configuration;
 
 namespace telsadex.composants
 {
@@ -17,7 +18,7 @@ namespace telsadex.composants
             motpasse_en = new Entry { Placeholder = "Votre mot de passe", IsPassword = true };
             Button valider_bt = new Button { Text = "Valider" };
             valider_bt.Clicked += Clic_valider_mot_passe;
-            Button annuler_bt = new Button { Text = "Annuler" };
+            Button annuler_bt = new Button { Text = Message_cl.btannuler_co };
             annuler_bt.Clicked += Clic_annuler;
 
             Content = new Frame

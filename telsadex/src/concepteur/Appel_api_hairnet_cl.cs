@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using telsadex.modele;
 using Newtonsoft.Json;
 using telsadex.outils;
+using telsadex.configuration;
 using static telsadex.modele.Reponse_salons_salon_cl;
 
 #pragma warning disable 1998
@@ -26,7 +27,7 @@ namespace telsadex.concepteur
                 // Routes used before sign-in (login, user creation, salons, password reset,
                 // version) send this fixed token instead of a user token.
                 Requete_api_cl Requetelogin_o = new Requete_api_cl("login", "API_TOKEN_PLACEHOLDER");
-                reponse_logoin_o = await Requetelogin_o.Requeter_post_login_async(Api_hairnet_cl.url_base_co, "/api/rdv/login", login_param_body_o);
+                reponse_logoin_o = await Requetelogin_o.Requeter_post_login_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.post_login_co, login_param_body_o);
             }
             catch (Exception ex)
             {
@@ -54,7 +55,7 @@ namespace telsadex.concepteur
 
                 // Appel user
                 Requete_api_cl Requeteuser_o = new Requete_api_cl("user", "API_TOKEN_PLACEHOLDER");
-                return await Requeteuser_o.Requeter_post_user_async(Api_hairnet_cl.url_base_co, "/api/rdv/user", param_body_o);
+                return await Requeteuser_o.Requeter_post_user_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.post_user_co, param_body_o);
 
             }
             catch (Exception ex)
@@ -71,7 +72,7 @@ namespace telsadex.concepteur
             {
                 // Appel salons
                 Requete_api_cl Requetesalons_o = new Requete_api_cl("salons", "API_TOKEN_PLACEHOLDER");
-                return await Requetesalons_o.Requeter_get_salons_async(Api_hairnet_cl.url_base_co, "/api/rdv/salons");
+                return await Requetesalons_o.Requeter_get_salons_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_salons_co);
             }
             catch (Exception ex)
             {
@@ -93,14 +94,14 @@ namespace telsadex.concepteur
                 {
                     // Appel userid
                     Requete_api_cl Requetesalons_o = new Requete_api_cl("userid", Tokenselect_st, Useridselect_i);
-                    reponse_userid_o = await Requetesalons_o.Requeter_get_userid_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}");
+                    reponse_userid_o = await Requetesalons_o.Requeter_get_userid_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_userid_co);
                 }
                 else
                 {
                     // The missing-id case is reported through Error_st on a fresh response rather
                     // than by throwing, so callers read it the same way as a server error.
                     reponse_userid_o = new Reponse_userid_cl();
-                    reponse_userid_o.Error_st = "Impossible de récupérer les informations de l'utilisateur (identifiant user non renseigné). Veuillez vérifier votre connexion internet, sinon merci de contacter le salon."; ;
+                    reponse_userid_o.Error_st = Message_cl.erreurrecupuserid_co; ;
                 }
 
                 return reponse_userid_o;
@@ -121,7 +122,7 @@ namespace telsadex.concepteur
             {
                 // Appel remises
                 Requete_api_cl Requeteremises_o = new Requete_api_cl("remises", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i);
-                return await Requeteremises_o.Requeter_get_remises_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/remises");
+                return await Requeteremises_o.Requeter_get_remises_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_remises_co);
             }
             catch (Exception ex)
             {
@@ -139,7 +140,7 @@ namespace telsadex.concepteur
             {
                 // Appel rdv
                 Requete_api_cl Requeterdv_o = new Requete_api_cl("rdv", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i);
-                return await Requeterdv_o.Requeter_get_rdv_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/rdv");
+                return await Requeterdv_o.Requeter_get_rdv_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_rdv_co);
             }
             catch (Exception ex)
             {
@@ -160,7 +161,7 @@ namespace telsadex.concepteur
 
                 // Appel delrdv
                 Requete_api_cl Requetedelrdv_o = new Requete_api_cl("delrdv", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i);
-                return await Requetedelrdv_o.Requeter_del_delrdv_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/rdv", param_body_o);
+                return await Requetedelrdv_o.Requeter_del_delrdv_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.del_rdv_co, param_body_o);
             }
             catch (Exception ex)
             {
@@ -178,7 +179,7 @@ namespace telsadex.concepteur
             {
                 // Appel clerdv
                 Requete_api_cl Requeteclerdv_o = new Requete_api_cl("clerdv", Donnees_cl.Current.User_obj.Tokenselect_st, Donnees_cl.Current.User_obj.Useridselect_i, Donnees_cl.Current.Salon_obj.Id_i_st);
-                return await Requeteclerdv_o.Requeter_get_clerdv_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/salon/{salon_id}/key");
+                return await Requeteclerdv_o.Requeter_get_clerdv_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_cleconnexion_co);
             }
             catch (Exception ex)
             {
@@ -199,7 +200,7 @@ namespace telsadex.concepteur
 
                 // Appel mdp
                 Requete_api_cl Requetemdp_o = new Requete_api_cl("mdp", "API_TOKEN_PLACEHOLDER");
-                return await Requetemdp_o.Requeter_post_mdp_async(Api_hairnet_cl.url_base_co, "/api/rdv/forgotpassword", param_body_o);
+                return await Requetemdp_o.Requeter_post_mdp_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.post_mdp_co, param_body_o);
             }
             catch (Exception ex)
             {
@@ -220,7 +221,7 @@ namespace telsadex.concepteur
 
                 // Appel deluser
                 Requete_api_cl Requetedeluser_o = new Requete_api_cl("deluser", tokenselect_st, del_userid_i);
-                return await Requetedeluser_o.Requeter_post_deluser_async(Api_hairnet_cl.url_base_co, "/api/rdv/user/{user_id}/delete", param_body_o);
+                return await Requetedeluser_o.Requeter_post_deluser_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.post_deluser_co, param_body_o);
             }
             catch (Exception ex)
             {
@@ -237,7 +238,7 @@ namespace telsadex.concepteur
                 // Appel version
                 Requete_api_cl Requeteversion_o = new Requete_api_cl("version", "API_TOKEN_PLACEHOLDER");
                 // The version check uses a different host from every other route.
-                return await Requeteversion_o.Requeter_get_version_async(Api_hairnet_cl.url_version_co, "/api/user/version");
+                return await Requeteversion_o.Requeter_get_version_async(Api_hairnet_cl.url_version_co, Api_hairnet_cl.get_version_co);
 
             }
             catch (Exception ex)
@@ -265,7 +266,7 @@ namespace telsadex.concepteur
                 // the caller to display, and false is returned.
                 if (Reponse_salons_salon_o == null)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Liste des salons de coiffure", "Impossible de récupérer la liste des salons. Veuillez vérifier votre connexion internet.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titresalons_co, Message_cl.erreurrecuplistesalonspbnet_co, Message_cl.btok_co);
 
                     return false;
                 }
@@ -277,20 +278,20 @@ namespace telsadex.concepteur
                     // over Message_st, and Delstatus_st is shown in either fallback.
                     if (Reponse_salons_salon_o.Error_st != null && Reponse_salons_salon_o.Error_st != "")
                     {
-                        Donnees_cl.Current.Message_obj.Enregistrer_message("Liste des salons de coiffure", Reponse_salons_salon_o.Error_st, "OK");
+                        Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titresalons_co, Reponse_salons_salon_o.Error_st, Message_cl.btok_co);
                     }
                     else
                     {
                         if (Reponse_salons_salon_o.Message_st != null && Reponse_salons_salon_o.Message_st != "")
 
                         {
-                            Donnees_cl.Current.Message_obj.Enregistrer_message("Liste des salons de coiffure", "Impossible de récupérer la liste des salons." +
-                                    Outils_cl.Afficher_exceptionmsg_si_debug(Reponse_salons_salon_o.Delstatus_st + " (" + Reponse_salons_salon_o.Message_st + ")"), "OK");
+                            Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titresalons_co, Message_cl.erreurrecuplistesalons_co +
+                                    Outils_cl.Afficher_exceptionmsg_si_debug(Reponse_salons_salon_o.Delstatus_st + " (" + Reponse_salons_salon_o.Message_st + ")"), Message_cl.btok_co);
                         }
                         else
                         {
-                            Donnees_cl.Current.Message_obj.Enregistrer_message("Liste des salons de coiffure", "Impossible de récupérer la liste des salons." +
-                                    Outils_cl.Afficher_exceptionmsg_si_debug(Reponse_salons_salon_o.Delstatus_st), "OK");
+                            Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titresalons_co, Message_cl.erreurrecuplistesalons_co +
+                                    Outils_cl.Afficher_exceptionmsg_si_debug(Reponse_salons_salon_o.Delstatus_st), Message_cl.btok_co);
                         }
                     }
 
@@ -301,7 +302,7 @@ namespace telsadex.concepteur
                 // returned.
                 if (Reponse_salons_salon_o.Salons_li.Count == 0)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Liste des salons de coiffure", "Aucun salon enregistré. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titresalons_co, Message_cl.aucunsalon_co, Message_cl.btok_co);
 
                     return false;
                 }

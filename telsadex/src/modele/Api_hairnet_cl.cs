@@ -1,5 +1,6 @@
 using telsadex.outils;
 using telsadex.concepteur;
+using telsadex.configuration;
 using System;
 using System.Linq;
 using System.Net.Http.Headers;
@@ -211,7 +212,7 @@ namespace telsadex.modele
                 // error comes back with default values.
                 if (Restclient_obj.DefaultRequestHeaders.TryGetValues("token", out var loToken) && loToken != null && loToken.FirstOrDefault() == "")
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Gestion du compte", "Votre session a expiré. Veuillez vous reconnecter.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreparametrecompte_co, Message_cl.erreurtokenexpire_co, Message_cl.btok_co);
                     return JsonConvert.DeserializeObject<T>(new StringBuilder()
                         .Append("{\"success\": false,")
                         .Append("\"error\": \"Votre session a expiré. Veuillez vous reconnecter.\"")

@@ -121,7 +121,7 @@ namespace telsadex.modele
                 {
                     // An unknown id gives a blank salon named "salon inconnu" instead of null.
                     salon_obj = new Salon_cl();
-                    salon_obj.Nom_st = "salon inconnu";
+                    salon_obj.Nom_st = Message_cl.saloninconnu_co;
                 }
                 // Callers get a shallow copy. Renaming it leaves the stored salon untouched, but
                 // Horaires_li is the same list.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using telsadex.configuration;
 
 namespace telsadex.modele
 {
@@ -70,8 +71,7 @@ namespace telsadex.modele
                     }
                 }
                 else 
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", "L'annulation du rdv semble ne pas avoir fonctionné correctement. " +
-                        "Veuillez vérifier votre connexion internet, sinon merci de contacter le salon concerné.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, Message_cl.pbannulationrdv_co, Message_cl.btok_co);
 
 
                  // With no id at all the result stays false, after the error message above.
@@ -80,7 +80,7 @@ namespace telsadex.modele
             }
             catch (Exception ex_ex)
             {
-                Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", "Impossible d'annuler le rdv. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex_ex.Message), "OK");
+                Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, Message_cl.erreurannulationrdv_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex_ex.Message), Message_cl.btok_co);
                 return false;
             }
 
@@ -104,7 +104,7 @@ namespace telsadex.modele
                 // A null reply counts as a failure, handled like a network error.
                 if (reponse_obj == null)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", "Impossible d'annuler le rdv. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, Message_cl.erreurannulationrdv_co, Message_cl.btok_co);
                     return false;
                 }
 
@@ -114,21 +114,21 @@ namespace telsadex.modele
                     // the delstatus added in debug builds.
                     if (reponse_obj.Message_st != null && reponse_obj.Message_st != "")
                     {
-                        Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", reponse_obj.Message_st, "OK");
+                        Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, reponse_obj.Message_st, Message_cl.btok_co);
                         return false;
                     }
-                    else Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", "Impossible d'annuler le rdv. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_obj.Delstatus_st), "OK");
+                    else Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, Message_cl.erreurannulationrdv_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_obj.Delstatus_st), Message_cl.btok_co);
                     return false;
                 }
 
 
                 // Written for each id, so a list that fully succeeds leaves this message.
-                Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", "Rendez-vous annulé avec succès.", "OK");
+                Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, Message_cl.annulationrdvsucces_co, Message_cl.btok_co);
                 return true;
             }
             catch (Exception ex_ex)
             {
-                Donnees_cl.Current.Message_obj.Enregistrer_message("RDV", "Impossible d'annuler le rdv. Veuillez vérifier votre connexion internet, sinon merci de contacter le salon." + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex_ex.Message), "OK");
+                Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titrehistorique_co, Message_cl.erreurannulationrdv_co + outils.Outils_cl.Afficher_exceptionmsg_si_debug(ex_ex.Message), Message_cl.btok_co);
                 return false;
             }
 

@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using telsadex.configuration;
 
 namespace telsadex.modele
 {
@@ -155,7 +156,7 @@ namespace telsadex.modele
                     Users_li = Users_li.OrderBy((user) => { return user.Nomsalon_st; }).ToList();
                     // Counts salon names shared by more than one account, ignoring "salon
                     // inconnu". Example: A, A, B, inconnu, inconnu gives 1.
-                    Nb_doublons_salon_i = Users_li.Where((user) => { return user.Nomsalon_st != "salon inconnu"; }).GroupBy((user) => { return user.Nomsalon_st; }).Where((group) => { return group.Count() > 1; }).Count();
+                    Nb_doublons_salon_i = Users_li.Where((user) => { return user.Nomsalon_st != Message_cl.saloninconnu_co; }).GroupBy((user) => { return user.Nomsalon_st; }).Where((group) => { return group.Count() > 1; }).Count();
                 }
             }
             catch (Exception exception) { throw new Exception("User_cl.Mise_a_jour_id_user : " + exception.Message); }
@@ -193,7 +194,7 @@ namespace telsadex.modele
             {
                 if (Donnees_cl.Current.User_obj == null || !Donnees_cl.Current.User_obj.Useridselect_i.HasValue || Donnees_cl.Current.User_obj.Useridselect_i == 0)
                 {
-                    var reponse = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(titre_st, message_st, "OK", "Annuler");
+                    var reponse = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(titre_st, message_st, Message_cl.btok_co, Message_cl.btannuler_co);
                     if (reponse == true) { await Navigation_nav.PushAsync(new PageConnexion(), false); }
                     return false;
                 }
@@ -203,7 +204,7 @@ namespace telsadex.modele
             {
                 // On any error the current page is popped, so the caller must have been pushed
                 // onto this navigation stack.
-                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(titre_st, "Impossible d'afficher le paramètre sélectionné. Merci de prévenir le salon si ce dysfonctionnement persiste." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(exception.Message), "OK");
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(titre_st, Message_cl.erreurparametre_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(exception.Message), Message_cl.btok_co);
                 await Navigation_nav.PopAsync(false);
                 return false;
             }
@@ -225,16 +226,16 @@ namespace telsadex.modele
                 Reponse_login_user_cl reponse_login_user_obj = await concepteur.Appel_api_hairnet_cl.Appeler_route_login(identifiant_st, motpasse_st);
                 if (reponse_login_user_obj == null)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", "Connexion impossible. Veuillez vérifier votre connexion internet.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, Message_cl.erreurconnexioninternet_co, Message_cl.btok_co);
                     return false;
                 }
                 else
                 {
                     if (reponse_login_user_obj.Success_bo == false)
                     {
-                        if (reponse_login_user_obj.Error_st != null && reponse_login_user_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", reponse_login_user_obj.Error_st, "OK"); }
-                        else if (reponse_login_user_obj.Message_st != null && reponse_login_user_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", "Connexion impossible. Veuillez vérifier votre connexion internet." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st + " (" + reponse_login_user_obj.Message_st + ")"), "OK"); }
-                        else { Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", "Connexion impossible. Veuillez vérifier votre connexion internet." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st), "OK"); }
+                        if (reponse_login_user_obj.Error_st != null && reponse_login_user_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, reponse_login_user_obj.Error_st, Message_cl.btok_co); }
+                        else if (reponse_login_user_obj.Message_st != null && reponse_login_user_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, Message_cl.erreurconnexioninternet_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st + " (" + reponse_login_user_obj.Message_st + ")"), Message_cl.btok_co); }
+                        else { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, Message_cl.erreurconnexioninternet_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st), Message_cl.btok_co); }
                         return false;
                     }
                     else
@@ -257,7 +258,7 @@ namespace telsadex.modele
                             if (reconnexion_sur_tokenselect_st != null) { choix_salon_obj.userid_token_st = reconnexion_sur_tokenselect_st; }
                             else { choix_salon_obj.userid_token_st = Users_li.Find(user => user.Userid_i == reconnexion_sur_useridselect_i).Token_st; }
                         }
-                        else { choix_salon_obj = await Choisir_salon("Me connecter sur le salon :"); }
+                        else { choix_salon_obj = await Choisir_salon(Message_cl.choixsalon_co); }
                         // A null or zero id means no salon was chosen: the customer cancelled, or
                         // no salon was usable. Both the shared user and the shared salon are then
                         // cleared.
@@ -296,18 +297,18 @@ namespace telsadex.modele
                 // Users_li is null only before any login or registration has filled it.
                 if (Users_li == null)
                 {
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Gestion du compte", "Impossible d'identifier le salon à rattacher à votre compte. Si cela persiste, merci de prévenir le salon.", "OK");
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titreparametrecompte_co, Message_cl.usersvide_co, Message_cl.btok_co);
                     choix_salon_obj.userid_nbsalon_i = 0;
                     return choix_salon_obj;
                 }
                 List<string> messalons_ls = new List<string>();
                 for (int i = 0; i < Users_li.Count; i++)
                 {
-                    if (Users_li[i].Nomsalon_st != "salon inconnu") { messalons_ls.Add(Users_li[i].Nomsalon_st); }
+                    if (Users_li[i].Nomsalon_st != Message_cl.saloninconnu_co) { messalons_ls.Add(Users_li[i].Nomsalon_st); }
                 }
                 if (messalons_ls.Count == 0)
                 {
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Gestion du compte", "Le salon ne semble plus proposer l'application mobile : veuillez le contacter pour plus d'informations.", "OK");
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titreparametrecompte_co, Message_cl.salonuserinconnu_co, Message_cl.btok_co);
                     choix_salon_obj.userid_nbsalon_i = 0;
                     return choix_salon_obj;
                 }
@@ -326,9 +327,9 @@ namespace telsadex.modele
                 {
                     // The sheet returns the cancel text, or null when dismissed. Both are treated
                     // as no choice.
-                    string monsalon_st = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet(message_choix_salon_st, "Annuler", null, messalons_ls.ToArray());
+                    string monsalon_st = await Xamarin.Forms.Application.Current.MainPage.DisplayActionSheet(message_choix_salon_st, Message_cl.btannuler_co, null, messalons_ls.ToArray());
 
-                    if (monsalon_st != null && monsalon_st != "Annuler")
+                    if (monsalon_st != null && monsalon_st != Message_cl.btannuler_co)
                     {
                         choix_salon_obj.userid_i = Users_li.Find(user => user.Nomsalon_st == monsalon_st).Userid_i;
                         choix_salon_obj.userid_salonid_i_st = Users_li.Find(user => user.Nomsalon_st == monsalon_st).Salonid_i_st;
@@ -354,16 +355,16 @@ namespace telsadex.modele
                 Reponse_userid_cl reponse_userid_obj = await concepteur.Appel_api_hairnet_cl.Appeler_route_userid(Useridselect_i, Tokenselect_st);
                 if (reponse_userid_obj == null)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", "Impossible de récupérer les informations de l'utilisateur. Veuillez vérifier votre connexion internet.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, Message_cl.erreurrecupinfouserpbnet_co, Message_cl.btok_co);
                     return false;
                 }
                 else
                 {
                     if (reponse_userid_obj.Success_bo == false)
                     {
-                        if (reponse_userid_obj.Error_st != null && reponse_userid_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", reponse_userid_obj.Error_st, "OK"); }
-                        else if (reponse_userid_obj.Message_st != null && reponse_userid_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", "Impossible de récupérer les informations de l'utilisateur." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_userid_obj.Delstatus_st + " (" + reponse_userid_obj.Message_st + ")"), "OK"); }
-                        else { Donnees_cl.Current.Message_obj.Enregistrer_message("Connexion", "Impossible de récupérer les informations de l'utilisateur." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_userid_obj.Delstatus_st), "OK"); }
+                        if (reponse_userid_obj.Error_st != null && reponse_userid_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, reponse_userid_obj.Error_st, Message_cl.btok_co); }
+                        else if (reponse_userid_obj.Message_st != null && reponse_userid_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, Message_cl.erreurrecupinfouser_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_userid_obj.Delstatus_st + " (" + reponse_userid_obj.Message_st + ")"), Message_cl.btok_co); }
+                        else { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreconnexion_co, Message_cl.erreurrecupinfouser_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_userid_obj.Delstatus_st), Message_cl.btok_co); }
                         return false;
                     }
                     else
@@ -388,16 +389,16 @@ namespace telsadex.modele
                 Reponse_login_user_cl reponse_login_user_obj = await concepteur.Appel_api_hairnet_cl.Appeler_route_user(nom_st, prenom_st, genre_i, email_st, mobile_st, mdp_st, salon_i_st, null, null);
                 if (reponse_login_user_obj == null)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Enregistrement", "Enregistrement impossible. Veuillez vérifier votre connexion internet.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreenregistrement_co, Message_cl.erreurenregistrementinternet_co, Message_cl.btok_co);
                     return false;
                 }
                 else
                 {
                     if (reponse_login_user_obj.Success_bo == false)
                     {
-                        if (reponse_login_user_obj.Error_st != null && reponse_login_user_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Enregistrement", reponse_login_user_obj.Error_st, "OK"); }
-                        else if (reponse_login_user_obj.Message_st != null && reponse_login_user_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Enregistrement", "Enregistrement impossible. Veuillez vérifier votre connexion internet." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st + " (" + reponse_login_user_obj.Message_st + ")"), "OK"); }
-                        else { Donnees_cl.Current.Message_obj.Enregistrer_message("Enregistrement", "Enregistrement impossible. Veuillez vérifier votre connexion internet." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st), "OK"); }
+                        if (reponse_login_user_obj.Error_st != null && reponse_login_user_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreenregistrement_co, reponse_login_user_obj.Error_st, Message_cl.btok_co); }
+                        else if (reponse_login_user_obj.Message_st != null && reponse_login_user_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreenregistrement_co, Message_cl.erreurenregistrementinternet_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st + " (" + reponse_login_user_obj.Message_st + ")"), Message_cl.btok_co); }
+                        else { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreenregistrement_co, Message_cl.erreurenregistrementinternet_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_login_user_obj.Delstatus_st), Message_cl.btok_co); }
                         return false;
                     }
                     else
@@ -436,16 +437,16 @@ namespace telsadex.modele
                 reponse_deluser_obj = await concepteur.Appel_api_hairnet_cl.Appeler_route_deluser(del_userid_i, login_st, password_st, salonid_i_st, tokenselect_st);
                 if (reponse_deluser_obj == null)
                 {
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Gestion du compte", "La suppression de votre compte semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet.", "OK");
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreparametrecompte_co, Message_cl.erreursuppcompte_co, Message_cl.btok_co);
                     return false;
                 }
                 else
                 {
                     if (reponse_deluser_obj.Success_bo == false)
                     {
-                        if (reponse_deluser_obj.Error_st != null && reponse_deluser_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Gestion du compte", reponse_deluser_obj.Error_st, "OK"); }
-                        else if (reponse_deluser_obj.Message_st != null && reponse_deluser_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message("Gestion du compte", "La suppression de votre compte semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_deluser_obj.Delstatus_st + " (" + reponse_deluser_obj.Message_st + ")"), "OK"); }
-                        else { Donnees_cl.Current.Message_obj.Enregistrer_message("Gestion du compte", "La suppression de votre compte semble ne pas avoir fonctionné correctement. Veuillez vérifier votre connexion internet." + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_deluser_obj.Delstatus_st), "OK"); }
+                        if (reponse_deluser_obj.Error_st != null && reponse_deluser_obj.Error_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreparametrecompte_co, reponse_deluser_obj.Error_st, Message_cl.btok_co); }
+                        else if (reponse_deluser_obj.Message_st != null && reponse_deluser_obj.Message_st != "") { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreparametrecompte_co, Message_cl.erreursuppcompte_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_deluser_obj.Delstatus_st + " (" + reponse_deluser_obj.Message_st + ")"), Message_cl.btok_co); }
+                        else { Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titreparametrecompte_co, Message_cl.erreursuppcompte_co + telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_deluser_obj.Delstatus_st), Message_cl.btok_co); }
                         return false;
                     }
                     else
@@ -454,7 +455,7 @@ namespace telsadex.modele
                         // unchanged.
                         Users_li.Remove(Users_li.Find(user => (user.Userid_i == del_userid_i)));
                         string message_st = "Votre compte pour le salon \"" + del_userid_nomsalon_st + "\" a été supprimé avec succès.";
-                        Donnees_cl.Current.Message_obj.Enregistrer_message("Suppression du compte", message_st, "OK");
+                        Donnees_cl.Current.Message_obj.Enregistrer_message(Message_cl.titresuppressioncompte_co, message_st, Message_cl.btok_co);
                         return true;
                     }
                 }
@@ -467,10 +468,10 @@ namespace telsadex.modele
         /// </summary>
         public async Task<bool> Deconnecter_utilisateur()
         {
-            var reponse1_bo = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Déconnexion", "Souhaitez-vous vous déconnecter ?", "Oui", "Non");
+            var reponse1_bo = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titredeconnexion_co, Message_cl.deconnexion_co, "Oui", "Non");
             // The second question appears only on sign-out with automatic login on. Answering
             // "Non" removes both stored credentials.
-            if (reponse1_bo == true && Donnees_cl.Current.User_obj.Connexionauto_bo == true && (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Connexion automatique", "Souhaitez-vous conserver la connexion automatique au prochain lancement de l'application ?", "Oui", "Non")) == false)
+            if (reponse1_bo == true && Donnees_cl.Current.User_obj.Connexionauto_bo == true && (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titredeconnexionauto_co, Message_cl.deconnexionauto_co, "Oui", "Non")) == false)
             {
                 Donnees_cl.Current.User_obj.Connexionauto_bo = false;
                 SecureStorage.Remove(connexion_auto_identifiant_co);

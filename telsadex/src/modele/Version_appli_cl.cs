@@ -192,7 +192,7 @@ namespace telsadex.modele
                 {
                     Mise_a_jour_st = "echec";
                     Message_st = telsadex.configuration.Message_cl.erreurverifversionappli_co;
-                    Donnees_cl.Current.Message_obj.Enregistrer_message("Message_cl.titreversion_co",
+                    Donnees_cl.Current.Message_obj.Enregistrer_message(telsadex.configuration.Message_cl.titreversion_co,
                         telsadex.configuration.Message_cl.erreurverifversionappli_co +
                             telsadex.outils.Outils_cl.Afficher_exceptionmsg_si_debug(reponse_versions_obj.Delstatus_st),
                         telsadex.configuration.Message_cl.btok_co);
