@@ -106,9 +106,7 @@ namespace telsadex
 	                    		{
 									await DisplayAlert
 										(Message_cl.titreremises_co,
-										 "Impossible de récupérer les remises. "
-										+ "Veuillez vérifier votre connexion internet, "
-										+ "sinon merci de contacter le salon."
+										 Message_cl.erreurrecupremises_co
 										+ Outils_cl.Afficher_exceptionmsg_si_debug
 											(reponse_remises_obj.Delstatus_st + " (" 
 											+ reponse_remises_obj.Message_st + ")"),
@@ -120,9 +118,7 @@ namespace telsadex
                                     Chargementencours_bo = false;
 									await DisplayAlert
 										(Message_cl.titreremises_co,
-										 "Impossible de récupérer les remises. "
-										+ "Veuillez vérifier votre connexion internet, "
-										+ "sinon merci de contacter le salon."
+										 Message_cl.erreurrecupremises_co
 										+ Outils_cl.Afficher_exceptionmsg_si_debug
 											(reponse_remises_obj.Delstatus_st),
 									     Message_cl.btok_co);
@@ -157,8 +153,7 @@ namespace telsadex
 	                            {
 				                    await DisplayAlert
 										(Message_cl.titreremises_co,
-									     "Vos remises fidélités apparaîtront "
-									    + "au prochain encaissement.", 
+									     Message_cl.aucuneremise_co, 
 									     Message_cl.btok_co);
 				                    await Navigation.PopAsync(false);
 	                            }
@@ -174,9 +169,7 @@ namespace telsadex
                 {
                     Chargementencours_bo = false;
                     await DisplayAlert(Message_cl.titreremises_co, 
-							"Impossible de récupérer les remises. "
-							+ "Veuillez vérifier votre connexion internet, sinon merci "
-							+ "de contacter le salon." + Outils_cl.Afficher_exceptionmsg_si_debug
+							Message_cl.erreurrecupremises_co + Outils_cl.Afficher_exceptionmsg_si_debug
 							(ex.Message),
 			                Message_cl.btok_co);
 			        await Navigation.PopAsync(false);
@@ -266,8 +259,7 @@ namespace telsadex
 	        if (Donnees_cl.Current.Salon_obj.Id_i_st == null)
 	        {
 	            await DisplayAlert(Message_cl.titreappelsalon_co,
-						   "Veuillez sélectionner un salon avant "
-						 + "d'accéder à son numéro de téléphone.",
+						   Message_cl.telaucunsalonselect_co,
 				           Message_cl.btok_co);
 				await Navigation.PushAsync(new PageSalonsListe(), false);
 	        }
@@ -275,9 +267,7 @@ namespace telsadex
 	              || Donnees_cl.Current.Salon_obj.Tel_st == "")
             {
 	            await DisplayAlert(Message_cl.titreappelsalon_co,
-						"Le numéro de téléphone du salon n'a pas encore "
-					  + "été enregistré au dossier. Si cette information manquante "
-					  + "persiste, merci de prévenir le salon.",
+						Message_cl.aucuntelsalon_co,
 				        Message_cl.btok_co);
 	        }
 	        else
@@ -292,9 +282,7 @@ namespace telsadex
 	            catch (ArgumentNullException ex)
 	            {
 	                await DisplayAlert(Message_cl.titreappelsalon_co,
-							"Le numéro de téléphone du salon n'a pas encore "
-							+ "été enregistré au dossier. Si cette information manquante "
-							+ "persiste, merci de prévenir le salon." 
+							Message_cl.aucuntelsalon_co 
 							+ Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
 						    Message_cl.btok_co);
 	            }
@@ -308,8 +296,7 @@ namespace telsadex
 	            catch (Exception ex)
 	            {
 	                await DisplayAlert(Message_cl.titreappelsalon_co,
-							"Appel impossible : merci de prévenir le salon "
-						  + "si ce dysfonctionnement persiste." + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
+							Message_cl.erreurtelsalon_co + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),
 						    Message_cl.btok_co);
 	            }
 	        }
@@ -369,8 +356,7 @@ namespace telsadex
             }
             catch (Exception ex)
             {
-                await DisplayAlert(Message_cl.titreremises_co,"Impossible d'envoyer le ticket à un proche."
-                                                 +" Si cela persiste, merci de prévenir le salon."
+                await DisplayAlert(Message_cl.titreremises_co,Message_cl.erreurenvoiticket_co
                                                   + Outils_cl.Afficher_exceptionmsg_si_debug(ex.Message),Message_cl.btok_co);
             }        
         }
