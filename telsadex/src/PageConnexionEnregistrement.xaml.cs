@@ -73,31 +73,31 @@ namespace telsadex
         {
             try
             {
-                // The cast of a failed "as" stays null, so a wrong sender falls through to the
+                // A failed "as" gives null, so a wrong sender falls through to the
                 // else branch without an exception.
-                if (((Xamarin.Forms.Button)(sender as Xamarin.Forms.Button) == this.connexion_bt))
+                if (sender as Button == this.connexion_bt)
                 {
                     // Affiche l'onglet de connexion et masque l'onglet d'enregistrement
-                    this.connexion_bt.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["ButtonTabControlSelection"];
-                    this.connexion_bord.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["BoxViewTabControlSelection"];
+                    this.connexion_bt.Style = (Style)Application.Current.Resources["ButtonTabControlSelection"];
+                    this.connexion_bord.Style = (Style)Application.Current.Resources["BoxViewTabControlSelection"];
                     this.connexion_ong.IsVisible = true;
                     this.enregistrement_ong.IsVisible = false;
 
-                    this.enregistrement_bt.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["ButtonTabControlGrise"];
-                    this.enregistrement_bord.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["BoxViewTabControlGrise"];
+                    this.enregistrement_bt.Style = (Style)Application.Current.Resources["ButtonTabControlGrise"];
+                    this.enregistrement_bord.Style = (Style)Application.Current.Resources["BoxViewTabControlGrise"];
 
                     this.labelnavigationpage_lb.Text = "J'ai déjà un compte";
                 }
                 else
                 {
                     // Affiche l'onglet d'enregistrement et masque l'onglet de connexion
-                    this.connexion_bt.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["ButtonTabControlGrise"];
-                    this.connexion_bord.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["BoxViewTabControlGrise"];
+                    this.connexion_bt.Style = (Style)Application.Current.Resources["ButtonTabControlGrise"];
+                    this.connexion_bord.Style = (Style)Application.Current.Resources["BoxViewTabControlGrise"];
                     this.connexion_ong.IsVisible = false;
                     this.enregistrement_ong.IsVisible = true;
 
-                    this.enregistrement_bt.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["ButtonTabControlSelection"];
-                    this.enregistrement_bord.Style = (Xamarin.Forms.Style)Xamarin.Forms.Application.Current.Resources["BoxViewTabControlSelection"];
+                    this.enregistrement_bt.Style = (Style)Application.Current.Resources["ButtonTabControlSelection"];
+                    this.enregistrement_bord.Style = (Style)Application.Current.Resources["BoxViewTabControlSelection"];
 
                     this.labelnavigationpage_lb.Text = "Je m'enregistre";
                 }
@@ -298,13 +298,13 @@ namespace telsadex
                 {
                     // The same validator as on submit is used, so the live colour matches the
                     // submit result.
-                    if (!string.IsNullOrEmpty(((Entry)(sender as Entry)).Text) && Outils_cl.verifier_nom_prenom_valide(((Entry)(sender as Entry)).Text) == false)
-                        ((Entry)(sender as Entry)).TextColor = Color.Red;
+                    if (!string.IsNullOrEmpty((sender as Entry).Text) && Outils_cl.verifier_nom_prenom_valide((sender as Entry).Text) == false)
+                        (sender as Entry).TextColor = Color.Red;
                     else
-                        ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                        (sender as Entry).TextColor = Color.Default;
                 }
                 else
-                    ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                    (sender as Entry).TextColor = Color.Default;
             }
             catch (Exception ex)
             {
@@ -323,13 +323,13 @@ namespace telsadex
                 {
                     // Spaces are stripped before checking, as on submit, so "06 00 00 00 00" is
                     // judged as "0600000000".
-                    if (!string.IsNullOrEmpty(((Entry)(sender as Entry)).Text) && Outils_cl.verifier_telephone_valide(((Entry)(sender as Entry)).Text.Replace(" ", "")) == false)
-                        ((Entry)(sender as Entry)).TextColor = Color.Red;
+                    if (!string.IsNullOrEmpty((sender as Entry).Text) && Outils_cl.verifier_telephone_valide((sender as Entry).Text.Replace(" ", "")) == false)
+                        (sender as Entry).TextColor = Color.Red;
                     else
-                        ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                        (sender as Entry).TextColor = Color.Default;
                 }
                 else
-                    ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                    (sender as Entry).TextColor = Color.Default;
             }
             catch (Exception ex)
             {
@@ -345,13 +345,13 @@ namespace telsadex
                 if (this._verif_tps_reel_saisie_champs == true)
                 {
                     // Same rule as on submit: red only for non-empty, invalid text.
-                    if (!string.IsNullOrEmpty(((Entry)(sender as Entry)).Text) && Outils_cl.verifier_email_valide(((Entry)(sender as Entry)).Text) == false)
-                        ((Entry)(sender as Entry)).TextColor = Color.Red;
+                    if (!string.IsNullOrEmpty((sender as Entry).Text) && Outils_cl.verifier_email_valide((sender as Entry).Text) == false)
+                        (sender as Entry).TextColor = Color.Red;
                     else
-                        ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                        (sender as Entry).TextColor = Color.Default;
                 }
                 else
-                    ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                    (sender as Entry).TextColor = Color.Default;
             }
             catch (Exception ex)
             {
@@ -368,13 +368,13 @@ namespace telsadex
                 {
                     // The submit message describes the rule as at least 8 characters including 2
                     // digits.
-                    if (!string.IsNullOrEmpty(((Entry)(sender as Entry)).Text) && Outils_cl.verifier_motpasse_valide(((Entry)(sender as Entry)).Text) == false)
-                        ((Entry)(sender as Entry)).TextColor = Color.Red;
+                    if (!string.IsNullOrEmpty((sender as Entry).Text) && Outils_cl.verifier_motpasse_valide((sender as Entry).Text) == false)
+                        (sender as Entry).TextColor = Color.Red;
                     else
-                        ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                        (sender as Entry).TextColor = Color.Default;
                 }
                 else
-                    ((Entry)(sender as Entry)).TextColor = Xamarin.Forms.Color.Default;
+                    (sender as Entry).TextColor = Color.Default;
             }
             catch (Exception ex)
             {

@@ -68,8 +68,7 @@ namespace telsadex
 
                     if (ouvrir_page_bl == true)
                     {
-                        Page page_l = Parametres_obscol[e.SelectedItemIndex].Page_p;
-                        await Navigation.PushAsync(page_l, false);
+                        await Navigation.PushAsync(Parametres_obscol[e.SelectedItemIndex].Page_p, false);
                     }
 
                     // Clearing the selection re-raises ItemSelected with a null item, which the

@@ -429,7 +429,7 @@ namespace telsadex.modele
                 var param_body_json_st = JsonConvert.SerializeObject(delrdv_param_body_obj);
 
                 Restclient_obj.DefaultRequestHeaders.Add("token", Param_header_obj.Token_st);
-                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json")); ;
+                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                 var route_st = url_route_st.Replace("{user_id}", Convert.ToString(Param_url_obj.User_id_i));
 
@@ -450,7 +450,7 @@ namespace telsadex.modele
             try
             {
                 Restclient_obj.DefaultRequestHeaders.Add("token", Param_header_obj.Token_st);
-                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json")); ;
+                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                 var route_st_r = url_route_st.Replace("{user_id}", Convert.ToString(Param_url_obj.User_id_i));
                 // Both placeholders are filled in turn. For example, user 12 and salon 3 give
@@ -475,7 +475,7 @@ namespace telsadex.modele
                 var param_body_json_st = JsonConvert.SerializeObject(mdp_param_body_obj);
 
                 Restclient_obj.DefaultRequestHeaders.Add("token", Param_header_obj.Token_st);
-                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json")); ;
+                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                 reponse_obj = await Appeler_get_post_delete_async<Reponse_delrdv_clerdv_mdp_deluser_cl>("post", (url_base_st + url_route_st), param_body_json_st);
             }
@@ -516,7 +516,7 @@ namespace telsadex.modele
                 var param_body_json_st = JsonConvert.SerializeObject(deluser_param_body_obj);
 
                 Restclient_obj.DefaultRequestHeaders.Add("token", Param_header_obj.Token_st);
-                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json")); ;
+                Restclient_obj.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
                 var route_st = url_route_st.Replace("{user_id}", Convert.ToString(Param_url_obj.User_id_i));
 
