@@ -15,7 +15,7 @@ namespace telsadex.Tests
                 string ecrans_st = Fermer_alertes(telephone, telephone.Ecran);
                 foreach (System.Func<Xamarin.Forms.Page> page in new System.Func<Xamarin.Forms.Page>[] {
                     () => new PageConnexion(), () => new PageConnexionEnregistrement("enregistrement"), () => new PageSalonsListe(),
-                    () => new PageRdvHistorique(), () => new PageRdvListe("rdv_passe"), () => new PageRdvDetail(new Rdv_cl { Salonid_st = 1 }, "rdv_futur"),
+                    () => new PageRdvHistorique(), () => new PageRdvListe("rdv_passe"), () => new PageRdvDetail(new Rdv_cl { Salonid_i_st = 1 }, "rdv_futur"),
                     () => new PageRemises(), () => new PageWeb("FAQ"), () => new PageParametres(),
                     () => new PageParametreCompte("Gestion de mon compte"), () => new PageParametreVersion("A propos") })
                     ecrans_st += Fermer_alertes(telephone, telephone.Ouvrir(page));

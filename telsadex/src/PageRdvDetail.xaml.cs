@@ -57,7 +57,7 @@ namespace telsadex
             Rdvselect_obj = (Rdv_cl)rdvselect_obj.Dupliquer();            
 
             // retrouve le nom du salon séléctionné
-            Rdvselect_obj.NomSalon_st = Donnees_cl.Current.Recuperer_infos_salon(Rdvselect_obj.Salonid_st).Nom_st;
+            Rdvselect_obj.NomSalon_st = Donnees_cl.Current.Recuperer_infos_salon(Rdvselect_obj.Salonid_i_st).Nom_st;
 
             // Set after the properties are filled so the first binding pass reads the copied
             // appointment and salon name.

@@ -203,9 +203,9 @@ namespace telsadex
                     // Ajouter un rdv
                     Rdvs_obscol.Add(new Rdv_cl()
                     {
-                        Salonid_st = reponserdv_obj.salon,
+                        Salonid_i_st = reponserdv_obj.salon,
                         Rdvid_st = Convert.ToString(reponserdv_obj.id),
-                        Rdvids_ar = reponserdv_obj.ids,
+                        Rdvids_li = reponserdv_obj.ids,
                         Date_dt = reponserdv_obj.date,
                         Heure_st = reponserdv_obj.heure,  // Ex : 14:00
                         DateHeure_dt = new DateTime(date_dt.Year, date_dt.Month, date_dt.Day, Int32.Parse(reponserdv_obj.heure.Substring(0, 2)), Int32.Parse(reponserdv_obj.heure.Substring(3, 2)), 0),  // Utile pour le filtre. Heure obtenue : heures rdv (ex 14), minutes rdv (ex 10) --> 14h10 en datetime

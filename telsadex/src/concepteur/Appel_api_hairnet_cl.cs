@@ -18,7 +18,7 @@ namespace telsadex.concepteur
     {
        public static async Task<Reponse_login_user_cl> Appeler_route_login(string identifiant_st, string motpasse_st)
         {
-            Reponse_login_user_cl reponse_logoin_o;
+            Reponse_login_user_cl reponse_login_o;
 
             try
             {
@@ -27,7 +27,7 @@ namespace telsadex.concepteur
                 // Routes used before sign-in (login, user creation, salons, password reset,
                 // version) send this fixed token instead of a user token.
                 Requete_api_cl Requetelogin_o = new Requete_api_cl("login", "API_TOKEN_PLACEHOLDER");
-                reponse_logoin_o = await Requetelogin_o.Requeter_post_login_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.post_login_co, login_param_body_o);
+                reponse_login_o = await Requetelogin_o.Requeter_post_login_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.post_login_co, login_param_body_o);
             }
             catch (Exception ex)
             {
@@ -36,7 +36,7 @@ namespace telsadex.concepteur
                 throw new Exception("Appel_api_hairnet_cl.Appeler_route_login : " + ex.Message);
             }
 
-            return reponse_logoin_o;
+            return reponse_login_o;
         }
 
         /*****************/
@@ -93,15 +93,15 @@ namespace telsadex.concepteur
                 if (!string.IsNullOrEmpty(Tokenselect_st) && Useridselect_i != null && Useridselect_i != 0)
                 {
                     // Appel userid
-                    Requete_api_cl Requetesalons_o = new Requete_api_cl("userid", Tokenselect_st, Useridselect_i);
-                    reponse_userid_o = await Requetesalons_o.Requeter_get_userid_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_userid_co);
+                    Requete_api_cl Requeteuserid_o = new Requete_api_cl("userid", Tokenselect_st, Useridselect_i);
+                    reponse_userid_o = await Requeteuserid_o.Requeter_get_userid_async(Api_hairnet_cl.url_base_co, Api_hairnet_cl.get_userid_co);
                 }
                 else
                 {
                     // The missing-id case is reported through Error_st on a fresh response rather
                     // than by throwing, so callers read it the same way as a server error.
                     reponse_userid_o = new Reponse_userid_cl();
-                    reponse_userid_o.Error_st = Message_cl.erreurrecupuserid_co; ;
+                    reponse_userid_o.Error_st = Message_cl.erreurrecupuserid_co;
                 }
 
                 return reponse_userid_o;

@@ -21,17 +21,17 @@ namespace telsadex.modele
     /// </summary>
     public class Rdv_cl
     {
-        public Object Salonid_st { get; set; }
+        public Object Salonid_i_st { get; set; }
         public string NomSalon_st { get; set; }
         public string Rdvid_st { get; set; }
-        public List<int> Rdvids_ar { get; set; }
+        public List<int> Rdvids_li { get; set; }
         public DateTime? Date_dt { get; set; }
         public string Heure_st { get; set; }
         public DateTime DateHeure_dt { get; set; }
         public List <Services_cl> Services_li { get; set; }
 
         /// <summary>
-        /// Shallow copy: Rdvids_ar and Services_li stay shared with the copy, so changing one list
+        /// Shallow copy: Rdvids_li and Services_li stay shared with the copy, so changing one list
         /// changes both.
         /// </summary>
         public object Dupliquer()
@@ -52,19 +52,19 @@ namespace telsadex.modele
 
                 bool reponserdv_bool = false;
 
-                // A single id wins; Rdvids_ar is then ignored.
+                // A single id wins; Rdvids_li is then ignored.
                 if (Rdvid_st != null && Rdvid_st != "") // on regarde si on a un id simple pour le rdv à supprimer
                 {
                     reponserdv_bool = await Lancer_annulation_rdv (Rdvid_st);
                 }
 
                 else
-                     if (Rdvids_ar != null) // si non on regarde si on a une liste d'ids de rdvs à supprimer
+                     if (Rdvids_li != null) // si non on regarde si on a une liste d'ids de rdvs à supprimer
                 {
                     // Cancels one by one and stops at the first failure, so earlier ones stay
                     // cancelled and the result is false. An empty list sends no call and returns
                     // false with no message recorded.
-                    foreach (int id_int in this.Rdvids_ar)
+                    foreach (int id_int in this.Rdvids_li)
                     {
                         reponserdv_bool = await Lancer_annulation_rdv (Convert.ToString(id_int));
                         if (!reponserdv_bool) break;
@@ -88,7 +88,7 @@ namespace telsadex.modele
         }
 
         /// <summary>
-        /// Sends one cancel call for rdvid_st at salon Salonid_st and records a message for the
+        /// Sends one cancel call for rdvid_st at salon Salonid_i_st and records a message for the
         /// user; each call replaces the previous message.
         /// </summary>
         public async Task<bool> Lancer_annulation_rdv (string rdvid_st)
@@ -97,9 +97,9 @@ namespace telsadex.modele
             {
                 modele.Reponse_delrdv_clerdv_mdp_deluser_cl reponse_obj = null;
             
-                // Salonid_st must not be null; otherwise the catch below reports a generic
+                // Salonid_i_st must not be null; otherwise the catch below reports a generic
                 // failure.
-                reponse_obj = await concepteur.Appel_api_hairnet_cl.Appeler_route_delrdv(Salonid_st.ToString(), rdvid_st);
+                reponse_obj = await concepteur.Appel_api_hairnet_cl.Appeler_route_delrdv(Salonid_i_st.ToString(), rdvid_st);
 
                 // A null reply counts as a failure, handled like a network error.
                 if (reponse_obj == null)
