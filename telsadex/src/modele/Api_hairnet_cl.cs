@@ -270,24 +270,24 @@ namespace telsadex.modele
                 }
 
                 //Utiliser le DateTimeConverter modifier pour les valeurs null et NotNull
-                var isodatetimeconverter_co = new IsoDateTimeConverterNull_cl
+                var isodatetimeconverter_obj = new IsoDateTimeConverterNull_cl
                 {
                     DateTimeFormat = "yyyy-MM-dd"
                 };
                 // Dates in the response are parsed with the yyyy-MM-dd format.
-                obj_retour = JsonConvert.DeserializeObject<T>(contenu_st, isodatetimeconverter_co);
+                obj_retour = JsonConvert.DeserializeObject<T>(contenu_st, isodatetimeconverter_obj);
             }
-            catch (Exception argexception_obj)
+            catch (Exception exception_obj)
             {
                 // Every failure, including a deserialization error, is rethrown as a plain
                 // Exception carrying only the message text. The original type and stack are not
                 // kept, and the value built here is not returned.
                 if (responsestatus_st == "" && Donnees_cl.Current.Debug_bo)
                 {
-                    responsestatus_st = "\"delstatus\":\"" + argexception_obj.Message.Replace("\"", "\\\"") + "\"";
+                    responsestatus_st = "\"delstatus\":\"" + exception_obj.Message.Replace("\"", "\\\"") + "\"";
                     obj_retour = JsonConvert.DeserializeObject<T>("{" + responsestatus_st + "}");
                 }
-                throw new Exception("Requete_api_cl.Appeler_get_post_delete_async : " + argexception_obj.Message);
+                throw new Exception("Requete_api_cl.Appeler_get_post_delete_async : " + exception_obj.Message);
             }
             finally
             {

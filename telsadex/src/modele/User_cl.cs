@@ -468,23 +468,23 @@ namespace telsadex.modele
         /// </summary>
         public async Task<bool> Deconnecter_utilisateur()
         {
-            var reponse1_bo = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titredeconnexion_co, Message_cl.deconnexion_co, "Oui", "Non");
+            var reponse_deconnexion_bo = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titredeconnexion_co, Message_cl.deconnexion_co, "Oui", "Non");
             // The second question appears only on sign-out with automatic login on. Answering
             // "Non" removes both stored credentials.
-            if (reponse1_bo == true && Donnees_cl.Current.User_obj.Connexionauto_bo == true && (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titredeconnexionauto_co, Message_cl.deconnexionauto_co, "Oui", "Non")) == false)
+            if (reponse_deconnexion_bo == true && Donnees_cl.Current.User_obj.Connexionauto_bo == true && (await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Message_cl.titredeconnexionauto_co, Message_cl.deconnexionauto_co, "Oui", "Non")) == false)
             {
                 Donnees_cl.Current.User_obj.Connexionauto_bo = false;
                 SecureStorage.Remove(connexion_auto_identifiant_co);
                 SecureStorage.Remove(connexion_auto_motpasse_co);
             }
-            if (reponse1_bo == true)
+            if (reponse_deconnexion_bo == true)
             {
                 // Clearing memory keeps any stored credentials, so automatic login still works on
                 // the next launch.
                 Donnees_cl.Current.User_obj.Effacer_user();
                 Donnees_cl.Current.Salon_obj.Effacer_salon();
             }
-            return reponse1_bo;
+            return reponse_deconnexion_bo;
         }
 
         #endregion
