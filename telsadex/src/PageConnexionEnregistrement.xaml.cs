@@ -405,7 +405,7 @@ namespace telsadex
             try
             {
                 // Vérifie la saisie des champs
-                int Idgenre_i = 1;
+                int Idgenre_i = (int)User_cl.Genre_enum.feminin;
                 // Missing fields and badly formatted fields are collected separately. Missing
                 // fields are reported first. Format errors are shown only when nothing is missing,
                 // although the red colouring and live checking are already switched on by then.
@@ -468,9 +468,9 @@ namespace telsadex
 
                 // Vérifie le genre
                 if (genre_pk.SelectedIndex == 0)
-                    Idgenre_i = 1;
+                    Idgenre_i = (int)User_cl.Genre_enum.feminin;
                 else if (genre_pk.SelectedIndex == 1)
-                    Idgenre_i = 2;
+                    Idgenre_i = (int)User_cl.Genre_enum.masculin;
 
                 // Supprime les espaces blancs fine
                 mobile_en.Text = mobile_en.Text.Replace(" ", "");
