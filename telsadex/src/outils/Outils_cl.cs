@@ -59,8 +59,7 @@ namespace telsadex.outils
             // A letter, then 1 to 49 more characters (2 to 50 in all). Each of these is a letter,
             // a single whitespace or a single mark from the quote/dot/dash set, so two spaces or
             // two marks in a row fail.
-            Regex nom_prenom_valide_regex = new Regex(@"^[a-zàáâãäåèéêëìíîïòóôõöùúûüýÿæœçñ]([a-zàáâãäåèéêëìíîïòóôõöùúûüýÿæœçñ]|(?<![\s])[\s]|(?<!['‘’“”\.-])['‘’“”\.-]){1,49}$", RegexOptions.IgnoreCase);
-            return nom_prenom_valide_regex;
+            return new Regex(@"^[a-zàáâãäåèéêëìíîïòóôõöùúûüýÿæœçñ]([a-zàáâãäåèéêëìíîïòóôõöùúûüýÿæœçñ]|(?<![\s])[\s]|(?<!['‘’“”\.-])['‘’“”\.-]){1,49}$", RegexOptions.IgnoreCase);
         }
         internal static bool verifier_nom_prenom_valide(string nom_prenom_st)
         {
@@ -79,8 +78,7 @@ namespace telsadex.outils
         {
             // No spaces, dots or dashes are accepted. "0612345678" matches the first branch
             // (prefix 06 plus 8 digits), while "06 12 34 56 78" fails.
-            Regex telephone_valide_regex = new Regex(@"^(06|07|[\+]336|[\+]337|00336|00337|003526|[\+]3526)[0-9]{8}$|^(00324[5-9]|[\+]324[5-9])[0-9]{7}$|^(00417[5-9]|[\+]417[5-9])[0-9]{7}$", RegexOptions.IgnoreCase);
-            return telephone_valide_regex;
+            return new Regex(@"^(06|07|[\+]336|[\+]337|00336|00337|003526|[\+]3526)[0-9]{8}$|^(00324[5-9]|[\+]324[5-9])[0-9]{7}$|^(00417[5-9]|[\+]417[5-9])[0-9]{7}$", RegexOptions.IgnoreCase);
         }
         internal static bool verifier_telephone_valide(string telephone_st)
         {
@@ -96,8 +94,7 @@ namespace telsadex.outils
             // in a row.
             // The domain must start and end with a letter or digit and finish with a dot and at
             // least two letters.
-            Regex email_valide_regex = new Regex(@"^(?!\.)(""([^""\r\\]|\\[""\r\\])*""|([-a-z0-9_]|(?<!\.)\.)+)(?<!\.)@[a-z0-9][\w\.-]*[a-z0-9]\.[a-z][a-z\.]*[a-z]$", RegexOptions.IgnoreCase);
-            return email_valide_regex;
+            return new Regex(@"^(?!\.)(""([^""\r\\]|\\[""\r\\])*""|([-a-z0-9_]|(?<!\.)\.)+)(?<!\.)@[a-z0-9][\w\.-]*[a-z0-9]\.[a-z][a-z\.]*[a-z]$", RegexOptions.IgnoreCase);
         }
         internal static bool verifier_email_valide(string email_st)
         {
@@ -118,8 +115,7 @@ namespace telsadex.outils
         {
             // At least 8 characters, two of them digits anywhere: "abcdef12" passes, "abcdefg1"
             // fails.
-            Regex motpasse_valide_regex = new Regex(@"^(?=.*\d.*\d).{8,}$", RegexOptions.IgnoreCase);
-            return motpasse_valide_regex;
+            return new Regex(@"^(?=.*\d.*\d).{8,}$", RegexOptions.IgnoreCase);
         }
         internal static bool verifier_motpasse_valide(string motpasse_st)
         {
