@@ -136,8 +136,8 @@ namespace telsadex
             // loaded.
             await Recuperer_liste_salons();
 
-            // The greeting text doubles as the signed-out marker; the leading space is part of the
-            // compared value, so changing the label text breaks this test.
+            // The greeting text doubles as the signed-out marker: User_cl.connexion_co is both the
+            // signed-out greeting and the value compared here.
             if (Donnees_cl.Current.User_obj.Bonjour_st == User_cl.connexion_co)
             {
                 try

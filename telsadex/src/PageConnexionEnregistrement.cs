@@ -436,8 +436,8 @@ namespace telsadex
                 else if (Outils_cl.verifier_motpasse_valide(nvmotpasse_en.Text) == false)
                 { nvmotpasse_en.TextColor = Color.Red; _verif_tps_reel_saisie_champs = true; ErreurCouleur_st_lis.Add(Message_cl.renseignermdpvalide_co); }
 
-                // The salon check is made before any field message. It compares against the exact
-                // placeholder text, leading space included.
+                // The salon check is made before any field message. It compares against the
+                // placeholder text that Salon_cl.Effacer_salon sets.
                 if (Donnees_cl.Current.Salon_obj.ValidationSalon_st == Salon_cl.choixsalon_co)
                 { await DisplayAlert(Message_cl.titrevalidation_co, Message_cl.selectionnersalon_co, Message_cl.btok_co); return; }
 
